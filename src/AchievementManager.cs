@@ -23,7 +23,7 @@ public class AchievementManager : MonoBehaviour
 		
 		if (SteamManager.Initialized)
 		{
-			Steamworks.SteamUserStats.SetAchievement( achievement.AppleID );
+			Steamworks.SteamUserStats.SetAchievement( achievement.SteamID );
 			// StoreStats sends the change to Steam; SetAchievement alone only changes local state.
 			Steamworks.SteamUserStats.StoreStats();
 		}

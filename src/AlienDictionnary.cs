@@ -37,8 +37,7 @@ public class AlienDictionnary : MonoBehaviour
 	{
 		foreach (Word word in Data.Instance.Words)
 		{
-			// Two syllables plus the extra loop pass give three pairs, six letters or seven with a
-			// hyphen.
+			// Two syllables give two pairs, four letters or five with a hyphen.
 			word.Alien = GenerateAlienWord(2);
 		}
 
@@ -56,8 +55,7 @@ public class AlienDictionnary : MonoBehaviour
 		// About one word in seven has a hyphen before its last pair.
 		bool hasHyphen = Dice.Range(0, 7) == 0;
 
-		// Runs countSyllable + 1 times because of <=.
-		for (int i = 0; i <= countSyllable; i++)
+		for (int i = 0; i < countSyllable; i++)
 		{
 			// The hyphen goes before the last pair.
 			if (i == countSyllable - 1 && hasHyphen)

@@ -24,7 +24,7 @@ public class Data : MonoBehaviour
 	public List<NebularLayer> Nebulas;
 
     /// <summary>
-    /// Looked up by Type when unlocking, using each entry's AppleID as the Steam key.
+    /// Looked up by Type when unlocking, using each entry's SteamID as the Steam key.
     /// </summary>
     public List<Achievement> Achievements;
 

@@ -207,10 +207,10 @@ public class GameplayManager : MonoBehaviour
         PlayerValue += totalValue;
 
         // unitValue is the size of each floating text. totalValue -30 with unitValue 10 shows
-        // three "-10" texts. A unit larger than the total is reduced to the total.
+        // three "-10" texts. A unit larger than the total is reduced to the size of the total.
         if (Mathf.Abs(unitValue) > Mathf.Abs(totalValue))
         {
-            unitValue = totalValue;
+            unitValue = Mathf.Abs(totalValue);
         }
         int count = 0;
         // No floating text appears unless unitValue is positive, which also avoids dividing by
@@ -632,13 +632,12 @@ public class GameplayManager : MonoBehaviour
 
 	public void GiveUp()
 	{
-	    // GameOver is set before confirmation, so it stays GiveUp even if the player cancels.
-	    Instance.Player.GameOver = GameOverType.GiveUp;
         View.Instance.PopupConfirm.Show(HidePanelPauseAndgiveUp);
 	}
 
 	private void HidePanelPauseAndgiveUp()
 	{
+	    Instance.Player.GameOver = GameOverType.GiveUp;
 	    View.Instance.MainView.HidePausePanel();
 		View.Instance.InstantiateView(RenderingReference.Instance.PrefabGameOver);
 	}	

@@ -373,10 +373,9 @@ public class Star : MonoBehaviour, IScrollHandler
                 {
                     Technology technology = Data.Instance.Technologies.Find(t => t.Type == listTechnologyTypeOrder[i]);
                     int dice = Dice.Range(0, 100);
-                    // A roll from 0 to 99 compared with <=, so ProbaAbandonedSpaceShip 0 still
-                    // hits 1 time in 100. Removing the entry and stepping i back keeps the next
-                    // technology from being skipped.
-                    if (dice <= technology.ProbaAbandonedSpaceShip && listSlotAvailable.Count > 0)
+                    // ProbaAbandonedSpaceShip is the percent chance. Removing the entry and stepping
+                    // i back keeps the next technology from being skipped.
+                    if (dice < technology.ProbaAbandonedSpaceShip && listSlotAvailable.Count > 0)
                     {
                         listTechnologyTypeOrder.RemoveAt(i);
                         i--;
