@@ -177,7 +177,7 @@ public class SpaceShipView : MonoBehaviour
 
         // On game over the screen becomes read-only: maintenance, technology and the galaxy layers
         // are hidden, items cannot be moved, and only the back button stays active.
-        if (GameplayManager.Instance.Player.GameOver != GameOver.None)
+        if (GameplayManager.Instance.Player.GameOver != GameOverType.None)
         {
             View.Instance.SpaceShipPanelView.gameObject.SetActive(true);
             ui.BackButton.gameObject.SetActive(true);

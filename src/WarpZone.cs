@@ -60,7 +60,7 @@ public class WarpZone : MonoBehaviour
         {
             _isAllreadyEnded = true;
 
-            if (GameplayManager.Instance.Player.GameOver == GameOver.None)
+            if (GameplayManager.Instance.Player.GameOver == GameOverType.None)
             {
                 if (manualSkip)
                 {

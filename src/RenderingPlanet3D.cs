@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// Use to display the planet
 /// </summary>
-public class RenderingPlanet : MonoBehaviour {
+public class RenderingPlanet3D : MonoBehaviour {
 
     public Material InSolarSystem;
     public Material Atmosphere;
@@ -12,6 +12,7 @@ public class RenderingPlanet : MonoBehaviour {
     public Color BackLight;
     public Color ColorStartShip;
     public List<Transform> Backgrounds;
+    public List<Surface> Surfaces;
     
     
 }
