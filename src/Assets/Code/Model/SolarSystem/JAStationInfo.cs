@@ -1,0 +1,10 @@
+namespace Assets.Code.Model.SolarSystem
+{
+	public class JAStationInfo : SpatialObjectInfo
+	{
+		public JAStationInfo()
+		{
+			Type = SpatialObjectType.JAStation;
+		}
+	}
+}

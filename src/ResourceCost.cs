@@ -1,0 +1,8 @@
+using Assets.Code.Model;
+
+[System.Serializable]
+public class ResourceCost
+{
+	public ResourceType ResourceType;
+	public int Quantity;
+}

@@ -1,0 +1,28 @@
+public enum TechnologyType
+{
+	HydrogenProbe,
+	InterplanetaryReactor,
+	Drill,
+	SpaceFolder,
+	ShieldGenerator,
+	Ansible,
+	Interferometer,
+	Telescope,
+	GravitationalLens,
+	Ultraprobe,
+	SolarSails,
+	GravitationalSails,
+	ThermalResonanceGenerator,
+	VoidFluctuationProjector,
+	SupraConductorsProtection,
+	GravitationalWellGenerator,
+	TauStasis,
+	SubspaceReactor,
+	Cryonics,
+	SharedCryonics,
+	PlanetaryExpansion,
+	GeoScan,
+	DeathSeed,
+	LifeSeed,
+	WormholeGenerator
+}

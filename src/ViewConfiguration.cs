@@ -1,0 +1,90 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Sits on the root of a view. ChangeView unloads the current view (UnloadView message, then
+/// deactivated) and loads this one (activated, then LoadView message), with the screen transition
+/// chosen by the view it comes from.
+/// </summary>
+public class ViewConfiguration : MonoBehaviour
+{
+	[Serializable]
+	public class ScreenTransition
+	{
+		/// <summary>
+		/// The view this transition is for when coming from it; null for any other view.
+		/// </summary>
+		public Transform PreviousView;
+		public bool ShowMain;
+		public bool NoFadeToBlack;
+		public Button ValidationButton;
+	}
+
+	public List<ScreenTransition> ScreenTransitions;
+	/// <summary>
+	/// The main button that is not interactable while this view is shown; null enables all three.
+	/// </summary>
+	public Button MainButton;
+	/// <summary>
+	/// Shown over the current view, which is then neither unloaded nor hidden (the red ending
+	/// reuses the orbital view).
+	/// </summary>
+	public bool KeepPreviousView;
+
+	[HideInInspector]
+	public ScreenTransition CurrentScreenTransition;
+
+	public void ChangeView()
+	{
+		ChangeView(null);
+	}
+
+	public void ChangeView(Action actionOnViewChanged)
+	{
+		View view = View.Instance;
+		Transform previousView = view.CurrentView;
+
+		CurrentScreenTransition = ScreenTransitions.Find(t => t.PreviousView != null && t.PreviousView == previousView);
+		if (CurrentScreenTransition == null)
+		{
+			CurrentScreenTransition = ScreenTransitions.Find(t => t.PreviousView == null) ?? ScreenTransitions[0];
+		}
+
+		// Set before the messages: GalaxyView.UnloadView keeps the selected star when the warp zone
+		// comes next, and the loaded views read PreviousView.
+		if (previousView != transform)
+		{
+			view.PreviousView = previousView;
+		}
+		view.CurrentView = transform;
+		view.CurrentViewConfiguration = this;
+
+		if (previousView != null && !KeepPreviousView)
+		{
+			previousView.BroadcastMessage("UnloadView", SendMessageOptions.DontRequireReceiver);
+			if (previousView != transform)
+			{
+				previousView.gameObject.SetActive(false);
+			}
+		}
+
+		// Messages only reach active objects, so the view is shown before it loads.
+		gameObject.SetActive(true);
+		BroadcastMessage("LoadView", SendMessageOptions.DontRequireReceiver);
+
+		view.MainButtons.gameObject.SetActive(CurrentScreenTransition.ShowMain);
+		MainView.Instance.DisableMainButton(MainButton);
+
+		if (!CurrentScreenTransition.NoFadeToBlack)
+		{
+			view.FadeToBlack.StartFadeToBlack();
+		}
+
+		if (actionOnViewChanged != null)
+		{
+			actionOnViewChanged();
+		}
+	}
+}

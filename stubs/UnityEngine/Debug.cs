@@ -1,0 +1,15 @@
+// Stands in for Unity's engine: UnityEngine.Debug (writes to standard error).
+using System;
+
+namespace UnityEngine
+{
+	public static class Debug
+	{
+		public static void Log(object message) { Console.Error.WriteLine(message); }
+		public static void LogWarning(object message) { Console.Error.WriteLine("Warning: " + message); }
+		public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
+		public static void LogError(object message, Object context) { LogError(message); }
+		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
+		public static void LogException(Exception exception) { Console.Error.WriteLine(exception.GetType().Name + ": " + exception.Message); }
+	}
+}
