@@ -132,6 +132,11 @@ public static class Scenes
 		rr.RussianFont = Asset<Font>("Russian");
 		Child<LanguageDictionary>(null, "LanguageDictionary");
 		Child<PopupManager>(null, "PopupManager");
+		// The title's View (IsMainMenu: no game set-up, no music machine) and the effects player the options act on.
+		Child<View>(null, "View").IsMainMenu = true;
+		SoundReference sounds = Child<SoundReference>(null, "SoundReference");
+		sounds.AudioSource = sounds.gameObject.AddComponent<AudioSource>();
+		sounds.AudioListener = sounds.gameObject.AddComponent<AudioListener>();
 
 		MainMenu.UI ui = menu.ui = new MainMenu.UI();
 		ui.CameraFx = Child<Camera>(null, "CameraFx");
@@ -268,5 +273,14 @@ public static class Scenes
 		Child<LanguageDictionary>(null, "LanguageDictionary");
 		Child<LoadingScene>(null, "LoadingScene");
 		Label(Child<Canvas>(null, "Canvas").transform, "Text", "loading");
+	}
+
+	//------------------------------------------------ 5 the game (Scene5Data.cs, Scene5.cs)
+
+	/// <summary>Starts scene 5 as Begin starts the others: its font, which Label gives every Text.</summary>
+	public static Font Begin5()
+	{
+		Begin();
+		return _font;
 	}
 }

@@ -16,7 +16,7 @@ namespace UnityEngine
 		// Where PlayerPrefs (and saves) go; a run or a test may point it at its own folder.
 		public static string persistentDataPath
 		{
-			get { return _persistentDataPath ?? Path.Combine(Host.DataPath, "persistent"); }
+			get { return Directory.CreateDirectory(_persistentDataPath ?? Path.Combine(Host.DataPath, "persistent")).FullName; }
 			set { _persistentDataPath = value; PlayerPrefs.Forget(); }
 		}
 
