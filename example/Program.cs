@@ -85,7 +85,7 @@ public static class Program
 	/// </summary>
 	public static void Click(string path)
 	{
-		GameObject go = GameObject.Find(path);
+		GameObject go = Find(path);
 		if (go == null)
 		{
 			Console.WriteLine("  no active object " + path);
@@ -96,6 +96,27 @@ public static class Program
 		{
 			Host.MouseButton(0);
 		}
+	}
+
+	/// <summary>
+	/// The active object at path; a part written name#n is the n-th (from 0) active child of that name,
+	/// for the clones that share one (Star(Clone)#3).
+	/// </summary>
+	public static GameObject Find(string path)
+	{
+		if (!path.Contains("#"))
+		{
+			return GameObject.Find(path);
+		}
+		string[] parts = path.Split('/');
+		GameObject go = GameObject.Find(parts[0]);
+		for (int i = 1; i < parts.Length && go != null; i++)
+		{
+			string[] nameIndex = parts[i].Split('#');
+			int n = nameIndex.Length > 1 ? int.Parse(nameIndex[1]) : 0;
+			go = go.transform.Cast<Transform>().Where(c => c.name == nameIndex[0] && c.gameObject.activeInHierarchy).Skip(n).Select(c => c.gameObject).FirstOrDefault();
+		}
+		return go;
 	}
 
 	/// <summary>The scene's active, visible texts, popups and buttons, then the new records and errors.</summary>
@@ -110,7 +131,8 @@ public static class Program
 		{
 			Console.WriteLine("  popup " + PathOf(p.transform));
 		}
-		List<string> buttons = Visible<Button>().Select(b => PathOf(b.transform) + (b.interactable ? "" : " (off)")).ToList();
+		List<string> buttons = Visible<Button>().Select(b => PathOf(b.transform) + (b.interactable ? "" : " (off)"))
+			.GroupBy(b => b).Select(g => g.Count() > 1 ? g.Key + " x" + g.Count() : g.Key).ToList();
 		if (buttons.Count > 0)
 		{
 			Console.WriteLine("  buttons: " + string.Join(", ", buttons));

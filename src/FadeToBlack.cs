@@ -4,8 +4,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Full-screen image (the Image beside it) that clears from black after a view change, or covers
-/// the screen in white and clears again around the end of a warp. Its animator is put in the
+/// Full-screen image (the Image beside it) that covers the screen in black for a view change, or
+/// in white around the end of a warp, then clears. Its animator is put in the
 /// "Exit" state once the screen is clear, which InputManager waits for.
 /// </summary>
 public class FadeToBlack : MonoBehaviour
@@ -24,9 +24,9 @@ public class FadeToBlack : MonoBehaviour
 	/// </summary>
 	private int _fadeId;
 
-	public void StartFadeToBlack()
+	public void StartFadeToBlack(Action actionOnCovered)
 	{
-		StartFade(Color.black, null);
+		StartFade(Color.black, actionOnCovered);
 	}
 
 	public void StartFadeOutWhite(Action actionOnEnd)

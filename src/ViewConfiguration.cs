@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -36,6 +37,11 @@ public class ViewConfiguration : MonoBehaviour
 	[HideInInspector]
 	public ScreenTransition CurrentScreenTransition;
 
+	/// <summary>
+	/// The change still waiting for the screen to be covered.
+	/// </summary>
+	private static Action _pendingSwap;
+
 	public void ChangeView()
 	{
 		ChangeView(null);
@@ -43,6 +49,12 @@ public class ViewConfiguration : MonoBehaviour
 
 	public void ChangeView(Action actionOnViewChanged)
 	{
+		// A change still waiting is done first, so the views change in the order asked.
+		if (_pendingSwap != null)
+		{
+			_pendingSwap();
+		}
+
 		View view = View.Instance;
 		Transform previousView = view.CurrentView;
 
@@ -61,30 +73,54 @@ public class ViewConfiguration : MonoBehaviour
 		view.CurrentView = transform;
 		view.CurrentViewConfiguration = this;
 
-		if (previousView != null && !KeepPreviousView)
+		// The views change once the screen is covered (the next frame without a fade), so the code
+		// that asked for the change still finds the previous view's state.
+		Action swap = null;
+		swap = () =>
 		{
-			previousView.BroadcastMessage("UnloadView", SendMessageOptions.DontRequireReceiver);
-			if (previousView != transform)
+			// Done already, or left from a scene that is gone.
+			if (_pendingSwap != swap || view != View.Instance)
 			{
-				previousView.gameObject.SetActive(false);
+				return;
 			}
-		}
+			_pendingSwap = null;
 
-		// Messages only reach active objects, so the view is shown before it loads.
-		gameObject.SetActive(true);
-		BroadcastMessage("LoadView", SendMessageOptions.DontRequireReceiver);
+			if (previousView != null && !KeepPreviousView)
+			{
+				previousView.BroadcastMessage("UnloadView", SendMessageOptions.DontRequireReceiver);
+				if (previousView != transform)
+				{
+					previousView.gameObject.SetActive(false);
+				}
+			}
 
-		view.MainButtons.gameObject.SetActive(CurrentScreenTransition.ShowMain);
-		MainView.Instance.DisableMainButton(MainButton);
+			// Messages only reach active objects, so the view is shown before it loads.
+			gameObject.SetActive(true);
+			BroadcastMessage("LoadView", SendMessageOptions.DontRequireReceiver);
 
-		if (!CurrentScreenTransition.NoFadeToBlack)
+			view.MainButtons.gameObject.SetActive(CurrentScreenTransition.ShowMain);
+			MainView.Instance.DisableMainButton(MainButton);
+
+			if (actionOnViewChanged != null)
+			{
+				actionOnViewChanged();
+			}
+		};
+
+		_pendingSwap = swap;
+		if (CurrentScreenTransition.NoFadeToBlack)
 		{
-			view.FadeToBlack.StartFadeToBlack();
+			view.StartCoroutine(NextFrame(swap));
 		}
-
-		if (actionOnViewChanged != null)
+		else
 		{
-			actionOnViewChanged();
+			view.FadeToBlack.StartFadeToBlack(swap);
 		}
+	}
+
+	private static IEnumerator NextFrame(Action action)
+	{
+		yield return null;
+		action();
 	}
 }

@@ -24,7 +24,7 @@ public static class Game
 	/// <summary>A click on the object at path (its Button or EventTrigger), then frames for the given seconds.</summary>
 	public static void Click(string path, float seconds = 0.5f)
 	{
-		Assert.NotNull(GameObject.Find(path));
+		Assert.NotNull(Program.Find(path));
 		Program.Click(path);
 		Host.Run(seconds);
 	}
