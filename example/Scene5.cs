@@ -56,13 +56,14 @@ public static class Scene5
 		canvas = v.Canvas.transform;
 		v.CanvasModal = Scenes.Child<Canvas>(null, "CanvasModal");
 		v.ModalPanelPopup = Scenes.Child<Panel>(v.CanvasModal.transform, "ModalPanelPopup", false);
-		v.ModalPanelPopup.gameObject.AddComponent<ModalPanel>();
 
 		Popups();
 		Views();
 		Orbital();
 		Ship();
 		MainScreen();
+		// After MainView, whose Escape check reads the modal popups before ModalPanel closes the top one.
+		v.ModalPanelPopup.gameObject.AddComponent<ModalPanel>();
 		Tutorial();
 		Fill(v, canvas);
 	}
@@ -275,6 +276,8 @@ public static class Scene5
 		FadeToBlack fade = v.FadeToBlack = C<FadeToBlack>(v.CanvasModal, "FadeToBlack");
 		fade.gameObject.AddComponent<Image>();
 		fade.ui = new FadeToBlack.UI { Animator = fade.gameObject.AddComponent<Animator>() };
+		// The screen starts clear: the state InputManager waits for.
+		fade.ui.Animator.Play("Exit");
 		v.Endings = O("Endings", canvas);
 	}
 
@@ -388,6 +391,8 @@ public static class Scene5
 		VC(derelict, true);
 		AbandonedSpaceShipView.UI dui = derelict.ui = new AbandonedSpaceShipView.UI();
 		dui.PanelButtons = C<Panel>(derelict, "PanelButtons");
+		// The derelict's miniature: a sprite.
+		dui.OtherSpaceShipPlaceHolderPosition = C<SpriteRenderer>(derelict, "OtherSpaceShipPlaceHolderPosition").transform;
 		dui.ButtonTakeOver = B(dui.PanelButtons, "Board", derelict.ShowPopupBoard).transform;
 		dui.ButtonShowCargo = B(dui.PanelButtons, "ShowCargo", derelict.ShowCargo).transform;
 		B(dui.PanelButtons, "DismantleOwn", derelict.DismantlePlayerSpaceShip);
@@ -594,6 +599,8 @@ public static class Scene5
 		v.SpaceShipButton = MainButton("SpaceShipButton", out ui.SpaceShipButtonAnimator, v.SpaceShipView);
 
 		Popup pause = ui.PausePanel = Pop<Popup>(main, "PausePanel", true, main.HidePausePanel);
+		// MainView toggles the pause on Escape; ModalPanel closing it too would reopen it the same frame.
+		pause.EscapeButton = null;
 		ui.NumeroBuild = Scenes.Label(pause.transform, "Version");
 		ui.PauseGiveUpButton = B(pause, "GiveUp", () => GameplayManager.Instance.GiveUp());
 		B(pause, "Restart", () => GameplayManager.Instance.RestartGame());
@@ -622,9 +629,13 @@ public static class Scene5
 	// A main button: the EventTrigger InputManager's shortcuts click, the Animator that shows it.
 	static Button MainButton(string name, out Animator animator, Component view)
 	{
-		Button button = B(v.MainButtons, name);
+		// The EventTrigger before the Button: a click changes the view before a tutorial step's Button
+		// listener moves on and switches the trigger's calls off.
+		Transform t = marks[name] = O(name, v.MainButtons);
+		EventTrigger.Entry click = Trigger(t, EventTriggerType.PointerClick);
+		Button button = t.gameObject.AddComponent<Button>();
+		Scenes.Label(t, "Text", name);
 		animator = button.gameObject.AddComponent<Animator>();
-		EventTrigger.Entry click = Trigger(button, EventTriggerType.PointerClick);
 		click.callback.AddListener(data => SoundReference.Instance.PlayTouchTab());
 		click.callback.AddVoidPersistentListener(Config(view).ChangeView);
 		Config(view).MainButton = button;

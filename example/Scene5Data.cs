@@ -293,6 +293,8 @@ public static class Scene5Data
 	static SpaceShipData Ship((SpaceShipType Type, int Slots, float Power, float Ecosystem, float Resistance, int BrokenMin, int BrokenMax) s)
 	{
 		SpaceShip ship = Prefab<SpaceShip>("SpaceShip" + s.Type);
+		// The derelict view turns it off while it scales the ships itself.
+		ship.gameObject.AddComponent<ScaleAdapter>();
 		ship.Type = s.Type;
 		ship.Power = s.Power;
 		ship.Ecosystem = s.Ecosystem;

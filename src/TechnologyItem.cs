@@ -65,7 +65,7 @@ public class TechnologyItem : SlotItem
 	{
 		SpaceShip spaceShip = ParentSlot.SpaceShip;
 		transform.SetParent(null);
-		Destroy(gameObject);
+		Object.Destroy(gameObject);
 
 		if (!isLost)
 		{

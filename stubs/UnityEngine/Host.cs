@@ -130,6 +130,8 @@ namespace UnityEngine
 			Records.Clear();
 			Errors.Clear();
 			Application.isEditor = Application.isMobilePlatform = false;
+			QualitySettings.SetQualityLevel(3);
+			Screen.SetResolution(1920, 1080, true);
 			PlayerPrefs.Forget();
 		}
 
