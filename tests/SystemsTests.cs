@@ -79,6 +79,19 @@ public class SystemsTests
 	}
 
 	[Fact]
+	public void J28_GalaxyKeySwitchesBackToTheGalaxy()
+	{
+		Game.Start(5);
+		Host.Run(15);
+		Game.Click("Canvas/GalaxyView/CurrentStar", 2);
+		Assert.Equal(View.Instance.SolarSystemView.transform, View.Instance.CurrentView);
+		Host.PressButton("Galaxy");
+		Host.Run(1.5f);
+		Assert.Equal(View.Instance.GalaxyView.transform, View.Instance.CurrentView);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
 	public void J28_Keyboard()
 	{
 		Game.Start(5);
