@@ -335,6 +335,8 @@ public static class Scene5Data
 	{
 		ViewConfiguration view = Prefab<ViewConfiguration>(name);
 		view.KeepPreviousView = keepPreviousView;
+		view.ChangesMusic = true;
+		view.Music = name == "GameOver" ? SoundReference.MusicType.GameOver : SoundReference.MusicType.Cinematic;
 		Label(view.transform, "Title", title);
 		ViewConfiguration.ScreenTransition transition = new ViewConfiguration.ScreenTransition { ShowMain = !endsGame };
 		if (endsGame)

@@ -50,6 +50,10 @@ public class SolarSystemView : MonoBehaviour
 		ui.PanelOrbit.Hide();
 
 		Star star = GameplayManager.Instance.Player.CurrentStar;
+		if (star.HasEnemies())
+		{
+			SoundReference.Instance.NextMusicType = SoundReference.MusicType.Enemy;
+		}
 		foreach (SpatialObjectInfo info in star.ListSpatialObjectInfos)
 		{
 			SpatialObject spatialObject = Instantiate(ui.PrefabSpatialObject);
@@ -186,6 +190,10 @@ public class SolarSystemView : MonoBehaviour
 			case SpatialObjectType.TerrestrialPlanet:
 			case SpatialObjectType.GasPlanet:
 			case SpatialObjectType.GardenPlanet:
+				if (info.Type == SpatialObjectType.GardenPlanet)
+				{
+					SoundReference.Instance.NextMusicType = SoundReference.MusicType.Garden;
+				}
 				// The orbital view loads the one of its parts left active.
 				view.OrbitalRockyView.gameObject.SetActive(info.Type == SpatialObjectType.TerrestrialPlanet);
 				view.OrbitalGasView.gameObject.SetActive(info.Type == SpatialObjectType.GasPlanet);

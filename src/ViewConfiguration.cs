@@ -33,6 +33,12 @@ public class ViewConfiguration : MonoBehaviour
 	/// reuses the orbital view).
 	/// </summary>
 	public bool KeepPreviousView;
+	/// <summary>
+	/// When ChangesMusic is set, the view asks the music machine for Music once it is shown (the
+	/// story views' cinematic music, the game over's).
+	/// </summary>
+	public bool ChangesMusic;
+	public SoundReference.MusicType Music;
 
 	[HideInInspector]
 	public ScreenTransition CurrentScreenTransition;
@@ -97,6 +103,10 @@ public class ViewConfiguration : MonoBehaviour
 			// Messages only reach active objects, so the view is shown before it loads.
 			gameObject.SetActive(true);
 			BroadcastMessage("LoadView", SendMessageOptions.DontRequireReceiver);
+			if (ChangesMusic)
+			{
+				SoundReference.Instance.NextMusicType = Music;
+			}
 
 			view.MainButtons.gameObject.SetActive(CurrentScreenTransition.ShowMain);
 			MainView.Instance.DisableMainButton(MainButton);

@@ -165,6 +165,8 @@ public class GameTests
 		Game.Click(Confirm + "Ok");
 		Assert.Equal(GameOverType.GiveUp, P.GameOver);
 		Assert.Equal(1, View.Instance.Endings.childCount);
+		Host.Run(1);
+		Assert.Equal("music GameOverMusic", Host.Records.Last(r => r.StartsWith("music ")));
 		Assert.Empty(Host.Errors);
 	}
 

@@ -60,10 +60,6 @@ public class SystemsTests
 		Assert.InRange(Until(star), 100, 120);
 		Assert.InRange(Until("music AmbienceMusic"), 117, 119);
 		Assert.True(Audio.Instance.CurrentAudioSource.loop);
-		SoundReference.Instance.NextMusicType = SoundReference.MusicType.Garden;
-		Host.Frame();
-		Assert.Equal("music GardenMusic1", Music());
-		Assert.Empty(Host.Errors);
 
 		// An effect fades out over DurationFadeOutFX and stops; muting follows Parameters.
 		AudioSource fx = SoundReference.Instance.AudioSource;
@@ -76,6 +72,15 @@ public class SystemsTests
 		Gm.Parameters.SoundState = false;
 		Game.Click("Canvas/SolarSystemView/SpatialObjects/SpatialObject(Clone)#0");
 		Assert.True(fx.mute);
+
+		// Orbiting a garden planet switches to the garden music at once.
+		PlanetInfo planet = Gm.Player.CurrentStar.ListSpatialObjectInfos.OfType<PlanetInfo>().First();
+		planet.Type = SpatialObjectType.GardenPlanet;
+		planet.IndexRendering = planet.IndexBackground = 0;
+		Game.Click("Canvas/SolarSystemView/SpatialObjects/SpatialObject(Clone)#" + Gm.Player.CurrentStar.ListSpatialObjectInfos.IndexOf(planet));
+		Game.Click("Canvas/SolarSystemView/PanelOrbit/Orbit", 0.1f);
+		Assert.Equal("music GardenMusic1", Music());
+		Assert.Empty(Host.Errors);
 	}
 
 	[Fact]
@@ -129,8 +134,10 @@ public class SystemsTests
 		string id = Data.Instance.Achievements.Find(a => a.Type == AchievementType.GetGold).SteamID;
 		Assert.Contains("achievement " + id + " stored", Host.Records);
 
+		// KeepBest: a lower score does not replace the best one (no test publishes more than this).
+		LeaderBoardManager.Instance.PublishScore(1000000);
 		LeaderBoardManager.Instance.PublishScore(42);
-		Assert.Contains("score 42 uploaded to Best astronauts", Host.Records);
+		Assert.Contains("score 42 uploaded to Best astronauts, best 1000000", Host.Records);
 		Assert.Empty(Host.Errors);
 	}
 

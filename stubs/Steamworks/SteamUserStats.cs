@@ -58,7 +58,7 @@ namespace Steamworks
 			{
 				s_Scores[handle] = nScore;
 			}
-			Host.Records.Add("score " + nScore + " uploaded to " + s_Leaderboards[(int)handle - 1]);
+			Host.Records.Add("score " + nScore + " uploaded to " + s_Leaderboards[(int)handle - 1] + ", best " + s_Scores[handle]);
 			return SteamAPI.NewCall(null);
 		}
 	}
