@@ -25,10 +25,10 @@ public static class Scene5
 	// time by ReadStep when none).
 	static readonly string[] TutorialSteps =
 	{
-		"P", "T:Orbit", "P", "T:SpaceShipButton", "P", "T", "T:Repair", "P", "P", "P",
-		"P", "P", "P", "P", "P", "T:Orbit", "T:RockyDrill", "T:DrillOk", "T:Take", "P",
+		"P", "T:Orbit", "T:PopupClose", "T:SpaceShipButton", "P", "T", "T:Repair", "P", "P", "P",
+		"P", "P", "P", "P", "T:SolarSystemButton", "T:Orbit", "T:RockyDrill", "T:DrillOk", "T:Take", "P",
 		"P", "P", "T:ResultClose", "T:SpaceShipButton", "T:Technology", "P", "T", "P", "P", "P",
-		"T", "P", "T", "T", "P", "P", "P", "P", "P", "T:Travel",
+		"T", "T:Dismantle", "T", "T", "P", "P", "P", "P", "P", "T:Travel",
 		"P", "P",
 	};
 
@@ -238,6 +238,7 @@ public static class Scene5
 	static void Popups()
 	{
 		v.Popup = Pop<Popup>(canvas, "Popup", true, v.HidePopup);
+		marks["PopupClose"] = v.Popup.EscapeButton.transform;
 
 		Popup lastChance = v.PopupLastChance = Pop<Popup>(canvas, "PopupLastChance", true);
 		lastChance.Description.gameObject.AddComponent<LanguageDictionaryItem>().Key = "lastChance";
@@ -691,7 +692,8 @@ public static class Scene5
 			TooltipTutorial = tooltip,
 			Arrow1 = RT(O("Arrow1", tutorial.transform, false)),
 			Arrow2 = RT(O("Arrow2", tutorial.transform, false)),
-			ButtonsException = new List<Button> { next, marks["GiveUp"].GetComponent<Button>(), marks["Restart"].GetComponent<Button>(), marks["BackToTitle"].GetComponent<Button>() },
+			// The shared popup's Close too: the broken reactor's and the repair's messages are closed in the tutorial.
+			ButtonsException = new List<Button> { next, v.Popup.EscapeButton, marks["GiveUp"].GetComponent<Button>(), marks["Restart"].GetComponent<Button>(), marks["BackToTitle"].GetComponent<Button>() },
 		};
 		tutorial.Steps = new List<TutorialView.TutorialStep>();
 		foreach (string s in TutorialSteps)

@@ -7,6 +7,7 @@ using AssemblyCSharp;
 using Assets.Code.Model;
 using Assets.Code.Model.SolarSystem;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using static Scenes;
 
@@ -60,7 +61,7 @@ public static class Scene5Data
 	static readonly (TechnologyType Type, int Proba, string Costs)[] Technologies =
 	{
 		(TechnologyType.HydrogenProbe, 30, "Iron:10 Silicon:5|Iron:5|Iron:5"),
-		(TechnologyType.InterplanetaryReactor, 20, "Iron:20 Uranium:5|Iron:10|Iron:10"),
+		(TechnologyType.InterplanetaryReactor, 20, "Iron:20 Uranium:5|Titanium:5|Iron:10"),
 		(TechnologyType.Drill, 30, "Iron:15 Titanium:5|Iron:5|Iron:5"),
 		(TechnologyType.SpaceFolder, 10, "Titanium:10 Platinum:5 Uranium:5|Titanium:5 Platinum:2|Titanium:5"),
 		(TechnologyType.ShieldGenerator, 15, "Iron:20 Titanium:10|Titanium:5|Iron:10"),
@@ -77,7 +78,7 @@ public static class Scene5Data
 		(TechnologyType.GravitationalWellGenerator, 5, "Titanium:20 Uranium:10|Uranium:5|Titanium:10"),
 		(TechnologyType.TauStasis, 5, "Platinum:10 Gold:10|Gold:5|Platinum:5"),
 		(TechnologyType.SubspaceReactor, 5, "Uranium:15 Platinum:5|Uranium:5|Uranium:5"),
-		(TechnologyType.Cryonics, 15, "Water:20 Carbon:10|Water:5|Carbon:5"),
+		(TechnologyType.Cryonics, 15, "Water:20 Carbon:10|Water:5|Oxygen:5"),
 		(TechnologyType.SharedCryonics, 5, "Water:20 Carbon:20 Gold:5|Water:10 Gold:2|Carbon:10"),
 		(TechnologyType.PlanetaryExpansion, 10, "Iron:20 Titanium:10|Titanium:5|Iron:10"),
 		(TechnologyType.GeoScan, 15, "Silicon:15 Gold:3|Silicon:5|Silicon:5"),
@@ -106,6 +107,18 @@ public static class Scene5Data
 	static readonly TechnologyType[] NomadTechnologies =
 	{
 		TechnologyType.HydrogenProbe, TechnologyType.Drill, TechnologyType.InterplanetaryReactor, TechnologyType.Telescope, TechnologyType.Cryonics
+	};
+
+	// The tutorial's Nomad, slot by slot (TutorialView.ReadStep 0): item 0 a technology, fuel, oxygen, the
+	// Space Folder's titanium (and the reactor's repair), uranium and platinum in slots 3, 4 and 6, which
+	// steps 32, 33 and 26 point at. The cargo is full: dismantling the cryonics (its oxygen joins slot 2)
+	// frees the Space Folder's slot.
+	static readonly (int Slot, TechnologyType Technology, ResourceType Resource, int Tons)[] TutorialItems =
+	{
+		(0, TechnologyType.HydrogenProbe, 0, 0), (1, 0, ResourceType.Hydrogen, 40), (2, 0, ResourceType.Oxygen, 40),
+		(3, 0, ResourceType.Titanium, 15), (4, 0, ResourceType.Uranium, 5), (5, TechnologyType.Drill, 0, 0),
+		(6, 0, ResourceType.Platinum, 5), (7, TechnologyType.InterplanetaryReactor, 0, 0), (8, TechnologyType.Telescope, 0, 0),
+		(9, TechnologyType.Cryonics, 0, 0),
 	};
 
 	// Two resources per maintenance slot (fuel, oxygen, hull), as SpaceShipView shows them.
@@ -305,6 +318,7 @@ public static class Scene5Data
 		if (s.Type == SpaceShipType.Nomad)
 		{
 			ship.InitialTechnologies = NomadTechnologies.ToList();
+			ship.TutorialItems = TutorialItems.Select(i => new SpaceShip.StartingItem { Slot = i.Slot, Technology = i.Technology, Resource = i.Resource, Tons = i.Tons }).ToList();
 		}
 		Transform cargo = Obj("Cargo", ship.transform).transform;
 		ship.ui = new SpaceShip.UI
@@ -317,6 +331,8 @@ public static class Scene5Data
 		{
 			ship.ui.ListEmptySlot[i].Index = i;
 			ship.ui.ListEmptySlot[i].gameObject.AddComponent<Image>();
+			// A click on a slot (or on its item whose button is off): the tutorial's steps on slots.
+			ship.ui.ListEmptySlot[i].gameObject.AddComponent<EventTrigger>().delegates.Add(new EventTrigger.Entry { eventID = EventTriggerType.PointerClick });
 		}
 
 		// The galaxy's miniature: its animator (warp zone) above the sprite the views tint.

@@ -26,6 +26,11 @@ public class SpaceShip : MonoBehaviour
 	/// Technologies a new game's ship starts with, working, in the first free slots.
 	/// </summary>
 	public List<TechnologyType> InitialTechnologies = new List<TechnologyType>();
+	/// <summary>
+	/// The tutorial's ship has these instead, each in its slot: the items TutorialView points at by
+	/// slot; the same technologies are known.
+	/// </summary>
+	public List<StartingItem> TutorialItems = new List<StartingItem>();
 	public int SlotCapacity = 100;
 
 	// Power scales fuel use, Ecosystem oxygen use; Resistance divides damage. Bonuses multiply them.
@@ -35,6 +40,16 @@ public class SpaceShip : MonoBehaviour
 	public float BonusEcosystem = 1;
 	public float Resistance = 1;
 	public float BonusResistance = 1;
+
+	[System.Serializable]
+	public class StartingItem
+	{
+		public int Slot;
+		public TechnologyType Technology;
+		// Tons of Resource, or 0 for the technology.
+		public ResourceType Resource;
+		public int Tons;
+	}
 
 	public int CountBrokenSlotMin;
 	public int CountBrokenSlotMax;

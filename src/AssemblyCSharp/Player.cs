@@ -102,14 +102,21 @@ namespace AssemblyCSharp
 				View.Instance.CurrentMiniSpaceShip = miniSpaceShip.ui.SpaceShipImage.GetComponent<SpriteRenderer>();
 				SpaceShip.Init(View.Instance.SpaceShipSpecsView.GetComponent<Specs>());
 
-				foreach (TechnologyType technologyType in SpaceShip.InitialTechnologies)
+				List<SpaceShip.StartingItem> startingItems = IsPlayingTutorial ? SpaceShip.TutorialItems
+					: SpaceShip.InitialTechnologies.Select(t => new SpaceShip.StartingItem { Slot = -1, Technology = t }).ToList();
+				foreach (SpaceShip.StartingItem startingItem in startingItems)
 				{
-					EmptySlot emptySlot = SpaceShip.GetEmptySlot();
-					Transform technologyItemTransform = Object.Instantiate(RenderingReference.Instance.PrefabTechnologyItem, emptySlot.transform.position, Quaternion.identity) as Transform;
-					technologyItemTransform.SetParent(emptySlot.transform);
-					technologyItemTransform.localScale = Vector3.one;
-					TechnologyItem technologyItem = technologyItemTransform.GetComponent<TechnologyItem>();
-					technologyItem.Init(Data.Instance.Technologies.Find(t => t.Type == technologyType), emptySlot);
+					EmptySlot emptySlot = startingItem.Slot < 0 ? SpaceShip.GetEmptySlot() : SpaceShip.ui.ListEmptySlot[startingItem.Slot];
+					Transform itemTransform = Object.Instantiate(startingItem.Tons > 0 ? RenderingReference.Instance.PrefabResourceItem : RenderingReference.Instance.PrefabTechnologyItem, emptySlot.transform.position, Quaternion.identity) as Transform;
+					itemTransform.SetParent(emptySlot.transform);
+					itemTransform.localScale = Vector3.one;
+					if (startingItem.Tons > 0)
+					{
+						itemTransform.GetComponent<ResourceItem>().Init(emptySlot, startingItem.Resource, startingItem.Tons);
+						continue;
+					}
+					TechnologyItem technologyItem = itemTransform.GetComponent<TechnologyItem>();
+					technologyItem.Init(Data.Instance.Technologies.Find(t => t.Type == startingItem.Technology), emptySlot);
 					technologyItem.SetWorking();
 				}
 				ListKnownTechnologies = new List<TechnologyType>(SpaceShip.InitialTechnologies);
