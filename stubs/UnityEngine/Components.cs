@@ -95,7 +95,6 @@ namespace UnityEngine
 		public bool IsName(string name) { return name == _name || name == "Base Layer." + _name; }
 		public int fullPathHash { get { return Animator.StringToHash("Base Layer." + _name); } }
 		public int nameHash { get { return fullPathHash; } }
-		public int shortNameHash { get { return Animator.StringToHash(_name); } }
 	}
 
 	public class ParticleEmitter : Component

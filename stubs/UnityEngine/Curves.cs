@@ -65,12 +65,6 @@ namespace UnityEngine
 		public GradientColorKey[] colorKeys { get; set; } = { new GradientColorKey(Color.white, 0), new GradientColorKey(Color.white, 1) };
 		public GradientAlphaKey[] alphaKeys { get; set; } = { new GradientAlphaKey(1, 0), new GradientAlphaKey(1, 1) };
 
-		public void SetKeys(GradientColorKey[] colorKeys, GradientAlphaKey[] alphaKeys)
-		{
-			this.colorKeys = colorKeys;
-			this.alphaKeys = alphaKeys;
-		}
-
 		public Color Evaluate(float time)
 		{
 			GradientColorKey[] c = colorKeys;

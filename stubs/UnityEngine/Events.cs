@@ -48,11 +48,6 @@ namespace UnityEngine.Events
 			m_PersistentCalls[index].m_CallState = state;
 		}
 
-		public void RemoveAllListeners()
-		{
-			Calls.Clear();
-		}
-
 		/// <summary>Wires a call to a method with no argument, as UnityEditor.Events.UnityEventTools.AddVoidPersistentListener does.</summary>
 		public void AddVoidPersistentListener(UnityAction call)
 		{

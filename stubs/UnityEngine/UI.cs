@@ -92,28 +92,22 @@ namespace UnityEngine.UI
 
 		[SerializeField] internal float m_MinValue = 0f;
 		[SerializeField] internal float m_MaxValue = 1f;
-		[SerializeField] internal bool m_WholeNumbers = false;
 		[SerializeField] internal float m_Value;
 		[SerializeField] internal SliderEvent m_OnValueChanged = new SliderEvent();
 
 		public float minValue { get { return m_MinValue; } set { m_MinValue = value; Set(m_Value); } }
 		public float maxValue { get { return m_MaxValue; } set { m_MaxValue = value; Set(m_Value); } }
-		public bool wholeNumbers { get { return m_WholeNumbers; } set { m_WholeNumbers = value; Set(m_Value); } }
 		public SliderEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
 
 		public virtual float value
 		{
-			get { return m_WholeNumbers ? (float)Math.Round(m_Value) : m_Value; }
+			get { return m_Value; }
 			set { Set(value); }
 		}
 
 		private void Set(float input)
 		{
 			float newValue = input < m_MinValue ? m_MinValue : input > m_MaxValue ? m_MaxValue : input;
-			if (m_WholeNumbers)
-			{
-				newValue = (float)Math.Round(newValue);
-			}
 			if (m_Value == newValue)
 			{
 				return;
