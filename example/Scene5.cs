@@ -22,14 +22,15 @@ public static class Scene5
 
 	// One per tutorial step (TutorialView.ReadStep acts on steps by index, 0 to 41): P a popup text moved on
 	// by its Next button, T a tooltip text moved on by a click on the object after the colon (set at run
-	// time by ReadStep when none).
+	// time by ReadStep when none; 20 and 39 by the galaxy's scroll ending, NextStep(21) and NextStep(40)).
+	// 15-18 and 21-22 are at the start star's space station.
 	static readonly string[] TutorialSteps =
 	{
 		"P", "T:Orbit", "T:PopupClose", "T:SpaceShipButton", "P", "T", "T:Repair", "P", "P", "P",
-		"P", "P", "P", "P", "T:SolarSystemButton", "T:Orbit", "T:RockyDrill", "T:DrillOk", "T:Take", "P",
-		"P", "P", "T:ResultClose", "T:SpaceShipButton", "T:Technology", "P", "T", "P", "P", "P",
-		"T", "T:Dismantle", "T", "T", "P", "P", "P", "P", "P", "T:Travel",
-		"P", "P",
+		"P", "P", "P", "P", "T:SolarSystemButton", "T:Orbit", "T:Deliver", "P", "P", "P",
+		"T", "P", "T:ResultClose", "T:SpaceShipButton", "T:Technology", "P", "T", "P", "P", "P",
+		"T", "T:Dismantle", "T", "T", "P", "P", "P", "P", "P", "T",
+		"T:Travel", "P",
 	};
 
 	public static void Build()
@@ -441,7 +442,6 @@ public static class Scene5
 		OrbitalViewRocky rocky = C<OrbitalViewRocky>(orbital, "Rocky");
 		v.OrbitalRockyView = rocky.transform;
 		Panel panel = OrbitPanel(rocky, true);
-		marks["RockyDrill"] = marks["Drill"];
 		rocky.ui = new OrbitalViewRocky.UI { Panel = panel, PlanetAnimator = planetAnimator, ButtonScan = marks["Scan"] };
 		B(panel, "Land", rocky.ShowPopupLand);
 		rocky.ui.ButtonLifeSeed = B(panel, "LifeSeed", rocky.PlantLifeSeed).transform;

@@ -75,5 +75,7 @@ public class TechnologyItem : SlotItem
 			}
 		}
 		spaceShip.ComputeBonus();
+		// The slot freed may allow a build in the open technology popup (the tutorial dismantles with it open).
+		View.Instance.PopupTechnology.RefreshBars();
 	}
 }

@@ -86,6 +86,53 @@ public class StoryTests
 		Assert.Empty(Host.Errors);
 	}
 
+	// The clicks that move each tutorial step on, from step 0 ('|' between clicks of one step; none where
+	// the galaxy's scroll moves it on).
+	const string Next = "Canvas/TutorialView/PopupTutorial/Next", Main = "Canvas/MainView/MainButtons/",
+		Cargo = "Canvas/SpaceShipView/Models/SpaceShipNomad(Clone)/Cargo/", Menu = "Canvas/ContextuelTechnologyMenu/",
+		Station = "Canvas/SolarSystemView/SpatialObjects/SpatialObject(Clone)#1|Canvas/SolarSystemView/PanelOrbit/Orbit";
+	static readonly string[] TutorialClicks =
+	{
+		Next, Station, "CanvasModal/ModalPanelPopup/Popup/Close", Main + "SpaceShipButton", Next,
+		Cargo + "Slot7/TechnologyItem(Clone)", Menu + "Repair", Next, Next, Next, Next, Next, Next, Next,
+		Main + "SolarSystemButton", Station, "Canvas/SpaceStationView/Deliver", Next, Next, Next, "", Next,
+		"CanvasModal/ModalPanelPopup/PopupResult/Close", Main + "SpaceShipButton", "Canvas/SpaceShipView/Panel/Technology",
+		Next, Cargo + "Slot6", Next, Next, Next, Cargo + "Slot9/TechnologyItem(Clone)", Menu + "Dismantle",
+		Cargo + "Slot3", Cargo + "Slot4", Next, "CanvasModal/ModalPanelPopup/PopupTechnology/Bars/TechnologyBar(Clone)#5/Build|" + Next,
+		Next, Next, Next, "CanvasStars/Galaxy/GalaxyStars/Star(Clone)#1", "Canvas/GalaxyView/PopupStar/Travel",
+	};
+
+	[Fact]
+	public void J26_Tutorial()
+	{
+		StartTutorial();
+		TutorialView tutorial = TutorialView.Instance;
+		foreach (string clicks in TutorialClicks)
+		{
+			int step = tutorial.CurrentStep;
+			foreach (string path in clicks.Split('|', System.StringSplitOptions.RemoveEmptyEntries))
+			{
+				Game.Click(path, 1);
+			}
+			for (int i = 0; i < 10 && tutorial.CurrentStep == step; i++)
+			{
+				Host.Run(1);
+			}
+			Assert.Equal(step + 1, tutorial.CurrentStep);
+			// Step 15's Orbit reached the start star's station.
+			if (step == 16)
+			{
+				Assert.Equal("SpaceStationView", View.Instance.CurrentView.name);
+			}
+		}
+		Assert.True(P.SpaceShip.GetTechnology(TechnologyType.SpaceFolder).IsWorking);
+		Assert.False(P.IsPlayingTutorial);
+		Assert.False(tutorial.gameObject.activeSelf);
+		Canvas[] canvases = { View.Instance.Canvas, View.Instance.CanvasStars, View.Instance.CanvasModal };
+		Assert.All(canvases.SelectMany(c => c.GetComponentsInChildren<UnityEngine.UI.Button>(true)), b => Assert.True(b.enabled, b.name));
+		Assert.Empty(Host.Errors);
+	}
+
 	[Fact]
 	public void NextStepAdvancesOnlyOnTheCurrentIndex()
 	{
