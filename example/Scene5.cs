@@ -296,8 +296,6 @@ public static class Scene5
 
 		GalaxyView galaxy = v.GalaxyView = C<GalaxyView>(canvas, "GalaxyView");
 		galaxy.CameraZoomTranslation = AnimationCurve.Linear(0, 0, 1, 0);
-		// Enough stars, empty places (type None) left out, for GameplayManager's objective at star 254.
-		galaxy.CountStar = 350;
 		galaxy.SpeedScrollingToStar = 300;
 		ViewConfiguration galaxyConfig = VC(galaxy, true);
 		galaxyConfig.ScreenTransitions.Add(new ViewConfiguration.ScreenTransition { PreviousView = warp.transform, ShowMain = true });

@@ -74,7 +74,9 @@ public class GameTests
 		Assert.False(MainView.Instance.GalaxyButtonVisibility);
 
 		GalaxyView galaxy = GalaxyView.Instance;
-		Assert.InRange(galaxy.Stars.Count, galaxy.CountStar, galaxy.CountStar + 8);
+		// The walk's 253 stars, the far black hole, then the yellow objective last.
+		Assert.Equal(Gm.PositionYellowObjective + 1, galaxy.Stars.Count);
+		Assert.Equal(SolarSystemType.BlackHole, galaxy.Stars[galaxy.CountStar + 3].Type);
 		Assert.Same(galaxy.Stars[0], P.CurrentStar);
 		Assert.True(P.CurrentStar.IsExplored);
 		Assert.Equal(SolarSystemType.RedDwarf, P.CurrentStar.Type);

@@ -49,8 +49,8 @@ public class StoryTests
 	[Fact]
 	public void J23_Adventures()
 	{
-		// Seed 2: "Aliens offer [water] for [peace]", then "A dead [ship] drifts near a [star]".
-		Game.Start(5, 2);
+		// Seed 25: "Aliens offer [water] for [peace]", then "A dead [ship] drifts near a [star]".
+		Game.Start(5, 25);
 		Host.Run(6);
 		TravelToNewStar();
 		Assert.Equal("Aliens offer " + Alien("water") + " for " + Alien("peace") + ".", AdventureView.Instance.ui.Text.text);
