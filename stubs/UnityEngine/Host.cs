@@ -25,7 +25,7 @@ namespace UnityEngine
 		public static string DataPath { get; set; } = AppContext.BaseDirectory;
 		// What the stand-ins recorded: "scene 5 loaded", "url ...", "music <clip>", "quit" ...
 		public static readonly List<string> Records = new List<string>();
-		// One line per exception thrown by a message, a coroutine or an Invoke (also written to Console.Error).
+		// One line per exception thrown by a message, a coroutine, an Invoke or an event, and per logged error (also written to Console.Error).
 		public static readonly List<string> Errors = new List<string>();
 		public static int Scene { get; private set; } = -1;
 		public static bool HasQuit { get; private set; }
@@ -218,10 +218,14 @@ namespace UnityEngine
 			return true;
 		}
 
-		static void Log(Exception e, object target, string method)
+		internal static void Log(Exception e, object target, string method)
 		{
 			string at = e.StackTrace == null ? "" : " " + e.StackTrace.Split('\n')[0].Trim();
-			string line = e.GetType().Name + ": " + e.Message + " (" + target.GetType().Name + "." + method + ")" + at;
+			Error(e.GetType().Name + ": " + e.Message + (target == null ? "" : " (" + target.GetType().Name + "." + method + ")") + at);
+		}
+
+		internal static void Error(string line)
+		{
 			Errors.Add(line);
 			Console.Error.WriteLine(line);
 		}
