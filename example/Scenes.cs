@@ -237,21 +237,24 @@ public static class Scenes
 		ui.ToolTip = tip.transform;
 		ui.Animator = tip.gameObject.AddComponent<Animator>();
 		ui.Text = Label(tip.transform, "Text");
-		// The tooltip's Show animation calls IntroTooltip.ReadNextMessage; no animation plays here, so the
-		// click makes that call too.
-		Wire(tip.gameObject.AddComponent<Button>(), isc.NextMessage, tip.ReadNextMessage);
+		ui.Animator.AddClip("Show", 0.5f, "Idle", (0, tip.ReadNextMessage));
+		Wire(tip.gameObject.AddComponent<Button>(), isc.NextMessage);
 
 		ui.Panel = Obj("Panel", isc.transform).transform;
 		ui.AnimatorZoomOut = ui.Panel.gameObject.AddComponent<Animator>();
 
-		// The video the zoom-out ends on: a movie on the renderer's material, its sound beside it.
+		// The video the zoom-out ends on: a movie on the renderer's material, its sound beside it, its clip
+		// showing the subtitles (from entry 2, 4 s each) and ending in the game choice.
 		GameObject video = Obj("Video", ui.Panel, false);
 		video.AddComponent<Renderer>().material = new Material { name = "IntroVideo", mainTexture = Asset<MovieTexture>("IntroVideo") };
-		video.AddComponent<AudioSource>().clip = Clip("IntroVideoSound", 60);
-		video.AddComponent<IntroSceneVideo>()._text = Label(video.transform, "Subtitle");
+		video.AddComponent<AudioSource>().clip = Clip("IntroVideoSound", 20);
+		IntroSceneVideo subtitles = video.AddComponent<IntroSceneVideo>();
+		subtitles._text = Label(video.transform, "Subtitle");
+		video.AddComponent<Animator>().AddClip("Show", 20, "End", (2, subtitles.ReadNextMessage), (6, subtitles.ClearMesssage),
+			(8, subtitles.ReadNextMessage), (12, subtitles.ClearMesssage), (14, subtitles.ReadNextMessage), (18, subtitles.ClearMesssage), (20, isc.LoadGameChoice));
 		Panel videoPanel = video.AddComponent<Panel>();
-		// The zoom-out animation's event that shows the video stands beside SkipIntroScene.
-		Button(isc.transform, "Skip", "skip", isc.SkipIntroScene, videoPanel.StartShow);
+		ui.AnimatorZoomOut.AddClip("ZoomOut", 4, "ZoomedOut", (4, videoPanel.Show));
+		Button(isc.transform, "Skip", "skip", isc.SkipIntroScene);
 	}
 
 	//------------------------------------------------ 3 game choice

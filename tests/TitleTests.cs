@@ -166,6 +166,10 @@ public class TitleTests
 		Game.Click("Canvas/Menu/Languages");
 		Game.Click("Canvas/LanguagesPanel/German");
 		Game.Click("Canvas/Menu/NewGame");
+		Host.Press(KeyCode.Escape);
+		Host.Run(0.1f);
+		Assert.Equal(1, Host.Scene);
+		Game.Click("Canvas/Menu/NewGame");
 		Assert.Equal(2, Host.Scene);
 		Assert.Contains("music IntroMusic", Host.Records);
 		JSONNode intro = File("intro");
@@ -175,14 +179,11 @@ public class TitleTests
 			Game.Click("Canvas/ToolTip");
 		}
 		Assert.Null(GameObject.Find("Canvas/ToolTip"));
-		Assert.Contains("ZoomOut", GameObject.Find("Canvas/Panel").GetComponent<Animator>().Triggers);
 
-		Host.Press(KeyCode.Escape);
-		Host.Run(0.1f);
-		Assert.Equal(1, Host.Scene);
-		Game.Click("Canvas/Menu/NewGame");
-		IntroSceneCanvas.Instance.LoadGameChoice();
-		Host.Frame();
+		// The zoom-out ends on the video, whose last subtitle ends in the game choice.
+		Host.Run(20);
+		Assert.Equal(File("introVideo")[4]["text"]["de"].Value, TextOf("Canvas/Panel/Video/Subtitle"));
+		Host.Run(4);
 		Assert.Equal(3, Host.Scene);
 	}
 
@@ -191,19 +192,18 @@ public class TitleTests
 	{
 		Game.Start(1);
 		Game.Click("Canvas/Menu/NewGame");
-		Game.Click("Canvas/Skip");
+		Game.Click("Canvas/Skip", 7);
 		Assert.False(Audio.Instance.CurrentAudioSource.isPlaying);
 		Assert.Contains("music IntroVideoSound", Host.Records);
 		IntroSceneVideo video = GameObject.Find("Canvas/Panel/Video").GetComponent<IntroSceneVideo>();
 		Assert.True(((MovieTexture)video.GetComponent<Renderer>().material.mainTexture).isPlaying);
 
 		JSONNode subtitles = File("introVideo");
-		video.ReadNextMessage();
 		Assert.Equal(subtitles[2]["text"]["en"].Value, video._text.text);
-		video.ReadNextMessage();
-		Assert.Equal(subtitles[3]["text"]["en"].Value, video._text.text);
-		video.ClearMesssage();
+		Host.Run(4);
 		Assert.Equal("", video._text.text);
+		Host.Run(2);
+		Assert.Equal(subtitles[3]["text"]["en"].Value, video._text.text);
 
 		Game.Click("Canvas/Panel/Video", 0.1f);
 		Assert.Equal(3, Host.Scene);

@@ -64,15 +64,78 @@ namespace UnityEngine
 		public void PlayOneShot(AudioClip clip) { if (clip != null) Host.Records.Add("sound " + clip.name); }
 	}
 
-	// No animation plays: Play sets the current state, triggers and bools are kept.
+	// Without clips no animation plays: Play sets the current state, triggers and bools are kept.
+	// A clip the scene builder gives (AddClip) is started by Play or SetTrigger of its name; frames advance
+	// it (Host.Frame), call its events at their times, and its end leaves the animator in its end state.
 	public sealed class Animator : Behaviour
 	{
+		// An asset, as Unity's clips: clones of the animator share it.
+		sealed class Clip : Object
+		{
+			public float length;
+			public string endState;
+			public (float time, Action call)[] events;
+		}
+
 		string _state = "";
 		public readonly List<string> Triggers = new List<string>();
 		readonly Dictionary<string, bool> _bools = new Dictionary<string, bool>();
+		readonly List<Clip> _clips = new List<Clip>();
+		Clip _playing;
+		float _time;
+		int _starts;
 
-		public void Play(string stateName) { _state = stateName; }
-		public void SetTrigger(string name) { Triggers.Add(name); }
+		// The host's placeholder for the controller's state or trigger name: a clip and the state it ends in.
+		public void AddClip(string name, float length, string endState, params (float time, Action call)[] events)
+		{
+			_clips.Add(new Clip { name = name, length = length, endState = endState, events = events });
+		}
+
+		public void Play(string stateName)
+		{
+			_state = stateName;
+			StartClip(stateName);
+		}
+
+		public void SetTrigger(string name)
+		{
+			Triggers.Add(name);
+			if (_clips.Exists(c => c.name == name))
+			{
+				_state = name;
+				StartClip(name);
+			}
+		}
+
+		void StartClip(string name)
+		{
+			_playing = _clips.Find(c => c.name == name);
+			_time = 0;
+			_starts++;
+		}
+
+		// A frame of the clip playing: the events its time reaches, in their order, then its end.
+		internal void Advance(float dt)
+		{
+			Clip clip = _playing;
+			if (clip == null || !enabled || !go.activeInHierarchy) return;
+			int start = _starts;
+			float from = _time;
+			_time += dt;
+			foreach ((float time, Action call) in clip.events)
+			{
+				if (time < from || time >= _time && _time < clip.length) continue;
+				try { call(); }
+				catch (Exception e) { Host.Log(e, call.Target, call.Method.Name); }
+				if (start != _starts) return;
+			}
+			if (_time >= clip.length)
+			{
+				_state = clip.endState;
+				_playing = null;
+			}
+		}
+
 		public void SetBool(string name, bool value) { _bools[name] = value; }
 		public bool GetBool(string name) { return _bools.TryGetValue(name, out bool b) && b; }
 		public bool IsInTransition(int layerIndex) { return false; }

@@ -90,6 +90,7 @@ namespace UnityEngine
 				else if (Time.frameCount >= c.resumeFrame && (c.waitFor == null || c.waitFor.done)) Resume(c);
 			}
 			coroutines.RemoveAll(c => c.done);
+			foreach (Component c in all) if (c is Animator a && !a.destroyed) a.Advance(dt);
 			Broadcast(all, "LateUpdate");
 			Broadcast(all, "OnGUI");
 			EndOfFrame();
