@@ -547,30 +547,48 @@ public static class Scene5
 		VC(found, false, B(found, "Take", found.TakeAll));
 		B(found, "Back", v.BackToPreviousView);
 
-		ContextualMenu resource = v.ContextuelResourceMenu = C<ContextualMenu>(canvas, "ContextuelResourceMenu", false);
-		resource.Animator = resource.gameObject.AddComponent<Animator>();
+		ContextualMenu resource = v.ContextuelResourceMenu = Menu("ContextuelResourceMenu");
 		resource.uiResource = new ContextualMenu.UIResource
 		{
-			UseFuelButton = RT(B(resource, "UseFuel", resource.UseForFuel)),
-			UseOxygenButton = RT(B(resource, "UseOxygen", resource.UseForOxygen)),
-			UseHullButton = RT(B(resource, "UseHull", resource.UseForHull)),
-			SendToCargoButton = RT(B(resource, "SendToCargo", resource.SendToCargo)),
-			SplitButton = RT(B(resource, "Split", ship.ShowPopupSplit)),
+			UseFuelButton = RT(MenuButton(resource, "UseFuel", resource.UseForFuel)),
+			UseOxygenButton = RT(MenuButton(resource, "UseOxygen", resource.UseForOxygen)),
+			UseHullButton = RT(MenuButton(resource, "UseHull", resource.UseForHull)),
+			SendToCargoButton = RT(MenuButton(resource, "SendToCargo", resource.SendToCargo)),
+			SplitButton = RT(MenuButton(resource, "Split", ship.ShowPopupSplit)),
 		};
-		B(resource, "Drop", ship.ShowPopupDrop);
+		MenuButton(resource, "Drop", ship.ShowPopupDrop);
 
-		ContextualMenu technology = v.ContextuelTechnologyMenu = C<ContextualMenu>(canvas, "ContextuelTechnologyMenu", false);
-		technology.Animator = technology.gameObject.AddComponent<Animator>();
+		ContextualMenu technology = v.ContextuelTechnologyMenu = Menu("ContextuelTechnologyMenu");
 		ContextualMenu.UITechnology tui = technology.uiTechnology = new ContextualMenu.UITechnology
 		{
-			RepairButton = RT(B(technology, "Repair", technology.RepareTechnology)),
-			RepairOmegaButton = RT(B(technology, "RepairOmega", technology.RepareTechnologyWithOmega)),
+			RepairButton = RT(MenuButton(technology, "Repair", technology.RepareTechnology)),
+			RepairOmegaButton = RT(MenuButton(technology, "RepairOmega", technology.RepareTechnologyWithOmega)),
 		};
 		tui.RepairOmegaButton.gameObject.AddComponent<SizeFitter>();
-		B(technology, "Dismantle", technology.DismantleTechnology);
-		B(technology, "Information", technology.ShowTechnologyInformations);
+		MenuButton(technology, "Dismantle", technology.DismantleTechnology);
+		MenuButton(technology, "Information", technology.ShowTechnologyInformations);
 		tui.ResourceRepairIcon = Icons(tui.RepairButton, out tui.ResourceRepairText);
 		tui.ResourceDismantleIcon = Icons(marks["Dismantle"], out tui.ResourceDismantleText);
+	}
+
+	// A hidden contextual menu whose Hide clip ends by deactivating it.
+	static ContextualMenu Menu(string name)
+	{
+		ContextualMenu menu = C<ContextualMenu>(canvas, name, false);
+		menu.Animator = menu.gameObject.AddComponent<Animator>();
+		menu.Animator.AddClip("Hide", 0.25f, "Hidden", (0.25f, menu.Hide));
+		return menu;
+	}
+
+	// A menu button hides its menu first: HideContextualMenu's false keeps the selection for the action,
+	// which then lets items move again.
+	static Button MenuButton(ContextualMenu menu, string name, Action action)
+	{
+		return BA(menu, name, () =>
+		{
+			menu.HideContextualMenu();
+			action();
+		});
 	}
 
 	// The two resource icons of a contextual menu's button, each with its quantity.

@@ -389,7 +389,7 @@ public static class Scene5Data
 
 		Dot dot = Prefab<Dot>("Dot");
 		dot.gameObject.AddComponent<Image>();
-		dot.gameObject.AddComponent<Animator>();
+		dot.gameObject.AddComponent<Animator>().AddClip("Hide", 0.5f, "End");
 		rr.Dot = dot.transform;
 
 		Text text = Prefab<Text>("TextValue");

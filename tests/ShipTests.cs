@@ -116,6 +116,7 @@ public class ShipTests
 		Assert.True(Active("Canvas/ContextuelResourceMenu/UseFuel"));
 		Assert.False(Active("Canvas/ContextuelResourceMenu/UseOxygen"));
 		Game.Click("Canvas/ContextuelResourceMenu/UseFuel");
+		Assert.False(Active("Canvas/ContextuelResourceMenu"));
 		Assert.Equal(60, Gm.Player.Fuel);
 		Assert.Equal(0, Tons(Ship, ResourceType.Hydrogen));
 
@@ -149,6 +150,7 @@ public class ShipTests
 		// Dismantle the telescope: its 5 silicon come to the cargo, its range goes.
 		Game.Click(Slot + "3/TechnologyItem(Clone)");
 		Game.Click("Canvas/ContextuelTechnologyMenu/Dismantle");
+		Assert.False(Active("Canvas/ContextuelTechnologyMenu"));
 		Assert.Null(Ship.GetTechnology(TechnologyType.Telescope));
 		Assert.Equal(5, Tons(Ship, ResourceType.Silicon));
 		Assert.Equal(0, Gm.Player.TelescopeRange);

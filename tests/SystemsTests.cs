@@ -216,8 +216,6 @@ public class SystemsTests
 		Assert.Equal(new[] { "Show" }, animator.Triggers);
 		Game.Click("Canvas/GalaxyView/PopupStar/Travel", 3);
 		Assert.Equal(new[] { "Show", "Hide" }, animator.Triggers);
-		animator.Play("End");
-		Host.Frame();
 		Assert.True(dot == null);
 		Assert.Empty(Host.Errors);
 	}
