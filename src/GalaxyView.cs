@@ -631,26 +631,24 @@ public class GalaxyView : MonoBehaviour
 					// The checks run in order and only the first match fires, so the green beacon
 					// outranks the blue contact, then adventures, then objectives and black holes.
 					// A warp skips all story events.
+					if (!GameplayManager.Instance.Player.SelectedStar.IsExplored)
+					{
+						GameplayManager.Instance.Player.CountVisitedStars++;
+					}
 					if (!_isWarped && !GameplayManager.Instance.Player.SelectedStar.IsExplored
-						&& GameplayManager.Instance.Player.CountVisitedStars >= GameplayManager.Instance.NightBeaconGreen - 1
+						&& GameplayManager.Instance.Player.CountVisitedStars >= GameplayManager.Instance.NightBeaconGreen
 						&& GameplayManager.Instance.Player.SelectedStar.Type != SolarSystemType.BlackHole
 						&& !GameplayManager.Instance.Player.IsNightBeaconGreenViewed)
 					{
 						GameplayManager.Instance.Player.SelectedStar.IsExplored = true;
-
-						//disable counter event to increment GameplayManager.Instance.Player.CountVisitedStars -> add now to enable visit counting
-						GameplayManager.Instance.Player.CountVisitedStars++;
 						ShowNightBeaconGreen();
 					}
 					else if (!_isWarped && !GameplayManager.Instance.Player.SelectedStar.IsExplored
-							 && GameplayManager.Instance.Player.CountVisitedStars >= GameplayManager.Instance.FirstContactBlue - 1
+							 && GameplayManager.Instance.Player.CountVisitedStars >= GameplayManager.Instance.FirstContactBlue
 							 && GameplayManager.Instance.Player.SelectedStar.Type != SolarSystemType.BlackHole
 							 && !GameplayManager.Instance.Player.IsFirstContactBlueViewed)
 					{
 						GameplayManager.Instance.Player.SelectedStar.IsExplored = true;
-
-						//disable counter event to increment GameplayManager.Instance.Player.CountVisitedStars -> add now to enable visit counting
-						GameplayManager.Instance.Player.CountVisitedStars++;
 						ShowFirstContactBlue();
 					}
 					else if (!_isWarped && !GameplayManager.Instance.Player.SelectedStar.IsExplored

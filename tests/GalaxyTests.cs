@@ -96,7 +96,8 @@ public class GalaxyTests
 	public void J11_Travel()
 	{
 		NewGame();
-		// A black hole: the first visit opens its solar system and saves.
+		// A black hole, the 14th first visit: it opens its solar system and saves.
+		P.CountVisitedStars = 13;
 		Star hole = Near(0, P.SpaceFolderRange, s => s.Type == SolarSystemType.BlackHole);
 		ClickStar(hole);
 		int fuel = int.Parse(PopupStar.ui.FuelText.text), oxygen = int.Parse(PopupStar.ui.OxygenText.text);
@@ -108,15 +109,17 @@ public class GalaxyTests
 		Assert.True(hole.IsExplored);
 		Assert.Same(View.Instance.SolarSystemView.transform, View.Instance.CurrentView);
 		Assert.True(File.Exists(SaveManager.SaveFilePath));
+		Assert.Equal(14, P.CountVisitedStars);
 
-		// A plain star of index 10 or more: an adventure, and the star-index achievement.
+		// A plain star of index 10 or more, the 15th first visit: the night beacon, and the star-index achievement.
 		Host.PressButton("Galaxy");
 		Host.Run(1.5f);
 		Star far = Near(0, P.SpaceFolderRange, s => s.Index >= 10 && !s.IsExplored && !s.IsObjective && s.Type != SolarSystemType.BlackHole);
 		ClickStar(far);
 		Game.Click("Canvas/GalaxyView/PopupStar/Travel", 3);
 		Assert.True(far.IsExplored);
-		Assert.Same(View.Instance.AdventureView.transform, View.Instance.CurrentView);
+		Assert.Equal("NightBeaconGreen(Clone)", View.Instance.CurrentView.name);
+		Assert.True(P.IsNightBeaconGreenViewed);
 		Assert.Contains(Achievement(AchievementType.ReachStar10), Host.Records);
 		Assert.Empty(Host.Errors);
 	}
