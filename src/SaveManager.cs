@@ -19,6 +19,7 @@ public class SaveManager : MonoBehaviour
 	{
 		public List<StarSave> Stars;
 		public int CurrentStar;
+		public int IndexOrbitSpatialObject;
 		public int Fuel;
 		public int Oxygen;
 		public int Hull;
@@ -118,6 +119,7 @@ public class SaveManager : MonoBehaviour
 		{
 			Stars = stars.ConvertAll(SaveStar),
 			CurrentStar = stars.IndexOf(player.CurrentStar),
+			IndexOrbitSpatialObject = player.IndexOrbitSpatialObject,
 			Fuel = player.Fuel,
 			Oxygen = player.Oxygen,
 			Hull = player.Hull,
@@ -181,6 +183,7 @@ public class SaveManager : MonoBehaviour
 		}
 
 		player.CurrentStar = galaxyView.Stars[save.CurrentStar];
+		player.IndexOrbitSpatialObject = save.IndexOrbitSpatialObject;
 		player.Fuel = save.Fuel;
 		player.Oxygen = save.Oxygen;
 		player.Hull = save.Hull;

@@ -110,9 +110,10 @@ public class GameTests
 	public void J09_SaveAndContinue()
 	{
 		NewGame();
-		Travel(1);
 		P.SpaceShip.AddResource(ResourceType.Iron, 7, true);
-		SaveManager.Instance.SaveGame();
+		// An explored star: the arrival saves at once, out of orbit.
+		GalaxyView.Instance.Stars[1].IsExplored = true;
+		Travel(1);
 		Assert.True(MainView.Instance.ui.ProgressSaved.GetCurrentAnimatorStateInfo(0).IsName("ProgressSaved"));
 		string system = SolarSystemOf(GalaxyView.Instance.Stars[1]), slots = SlotsOf(P.SpaceShip);
 		int[] gauges = { P.Fuel, P.Oxygen, P.Hull };
@@ -134,6 +135,11 @@ public class GameTests
 		Assert.Equal(slots, SlotsOf(P.SpaceShip));
 		// A loaded game has no opening flight.
 		Assert.True(MainView.Instance.GalaxyButtonVisibility);
+		// Not in orbit: orbiting the star is charged.
+		Game.Click(Stars + P.CurrentStar.transform.GetSiblingIndex(), 1);
+		Game.Click("Canvas/SolarSystemView/SpatialObjects/SpatialObject(Clone)#0");
+		Game.Click("Canvas/SolarSystemView/PanelOrbit/Orbit");
+		Assert.Equal(new[] { gauges[0] - Gm.ComputeFuelConsumptionTravelToSpatialObject(), gauges[1] - Gm.ComputeOxygenConsumptionTravelToSpatialObject() }, new[] { P.Fuel, P.Oxygen });
 		Assert.Empty(Host.Errors);
 	}
 
