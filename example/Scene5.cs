@@ -372,12 +372,7 @@ public static class Scene5
 		VC(garden, true);
 		Panel gardenPanel = C<Panel>(garden, "PanelButtons");
 		BA(gardenPanel, "Drill", () => v.DrillView.ShowPopupDrill(gardenPanel));
-		B(gardenPanel, "TakeOff", () =>
-		{
-			GameplayManager.Instance.ChangeFuel(-GameplayManager.Instance.ComputeFuelConsumptionLeaveGarden(), true);
-			GameplayManager.Instance.ChangeOxygen(-GameplayManager.Instance.ComputeOxygenConsumptionLeaveGarden(), true);
-			SolarSystemView.Instance.ChooseOrbitSpatialObject();
-		});
+		B(gardenPanel, "TakeOff", land.TakeOff);
 		v.GardenPlanetView = O("GardenPlanetView", canvas, false);
 		VC(v.GardenPlanetView, true);
 
@@ -458,12 +453,7 @@ public static class Scene5
 		garden.ui = new OrbitalViewGarden.UI { Panel = panel, ButtonScan = marks["Scan"] };
 		B(panel, "Land", garden.ShowPopupLand);
 		landing = garden.ui.PopupLanding = Pop<Popup>(garden, "PopupLanding", true, panel.Show);
-		landing.ValidateButton = B(landing, "Ok", landing.Hide, () =>
-		{
-			GameplayManager.Instance.ChangeFuel(-GameplayManager.Instance.ComputeFuelConsumptionLandOnGarden(), true);
-			GameplayManager.Instance.ChangeHull(-GameplayManager.Instance.ComputeDamagesLandOnGarden(), true);
-			Config(v.GardenView).ChangeView();
-		});
+		landing.ValidateButton = B(landing, "Ok", landing.Hide, garden.Land, Config(v.GardenView).ChangeView);
 		garden.ui.FuelText = Scenes.Label(landing.transform, "Fuel");
 		garden.ui.HullText = Scenes.Label(landing.transform, "Hull");
 

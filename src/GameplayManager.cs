@@ -564,6 +564,15 @@ public class GameplayManager : MonoBehaviour
 	    }
 	}
 
+    /// <summary>
+    /// An ending's score plus ScorePerHuman for each ton of Human in the cargo.
+    /// </summary>
+    public void PublishScore(int scoreEnding)
+    {
+        int tonsOfHuman = Instance.Player.SpaceShip.GetResources().FindAll(r => r.Resource.Type == ResourceType.Human).Sum(r => r.Tons);
+        LeaderBoardManager.Instance.PublishScore(scoreEnding + tonsOfHuman * ScorePerHuman);
+    }
+
     public void ShowPopupLastChance(Action<bool> actionOnOk = null)
     {
         _actionPopupLastChanceOnOk = actionOnOk;

@@ -31,8 +31,9 @@ public class LandView : MonoBehaviour
     {
         HidePopupTakeOff();
 
-        int fuelConsumption = GameplayManager.Instance.ComputeFuelConsumptionLeaveRocky();
-        int oxygenConsumption = GameplayManager.Instance.ComputeOxygenConsumptionLeaveRocky();
+        bool isGarden = GameplayManager.Instance.Player.SelectedSpatialObjectInfo.Type == SpatialObjectType.GardenPlanet;
+        int fuelConsumption = isGarden ? GameplayManager.Instance.ComputeFuelConsumptionLeaveGarden() : GameplayManager.Instance.ComputeFuelConsumptionLeaveRocky();
+        int oxygenConsumption = isGarden ? GameplayManager.Instance.ComputeOxygenConsumptionLeaveGarden() : GameplayManager.Instance.ComputeOxygenConsumptionLeaveRocky();
 
         // If either resource falls short, the player is offered a last chance instead of leaving;
         // ApplyTakeOff is handed over as the callback that decides whether resources are consumed.
@@ -52,8 +53,9 @@ public class LandView : MonoBehaviour
         {
             // Costs are recomputed here rather than passed in, so the callback path and the direct
             // path charge the same amounts.
-            int fuelConsumption = GameplayManager.Instance.ComputeFuelConsumptionLeaveRocky();
-            int oxygenConsumption = GameplayManager.Instance.ComputeOxygenConsumptionLeaveRocky();
+            bool isGarden = GameplayManager.Instance.Player.SelectedSpatialObjectInfo.Type == SpatialObjectType.GardenPlanet;
+            int fuelConsumption = isGarden ? GameplayManager.Instance.ComputeFuelConsumptionLeaveGarden() : GameplayManager.Instance.ComputeFuelConsumptionLeaveRocky();
+            int oxygenConsumption = isGarden ? GameplayManager.Instance.ComputeOxygenConsumptionLeaveGarden() : GameplayManager.Instance.ComputeOxygenConsumptionLeaveRocky();
 
             GameplayManager.Instance.ChangeFuel(-fuelConsumption, true);
             GameplayManager.Instance.ChangeOxygen(-oxygenConsumption, true);

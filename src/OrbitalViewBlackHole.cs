@@ -29,6 +29,7 @@ public class OrbitalViewBlackHole : MonoBehaviour
             if (GameplayManager.Instance.Player.CurrentStar.Index == GameplayManager.Instance.PositionGreenObjective && GameplayManager.Instance.Player.IsLegacyRedViewed)
             {
                 GameplayManager.Instance.Player.IsRedEnding = true;
+                GameplayManager.Instance.PublishScore(GameplayManager.Instance.ScoreRedEnding);
                 ViewConfiguration configuration = View.Instance.InstantiateView(RenderingReference.Instance.PrefabRedEnding, false);
                 // The rocky orbital view is reused as the ending scene; it is activated before
                 // LoadView because LoadView does nothing on an inactive object.

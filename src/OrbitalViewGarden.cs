@@ -21,7 +21,21 @@ public class OrbitalViewGarden : MonoBehaviour
 
     public OrbitalViewGarden.UI ui;
 
+    public void Land()
+    {
+        int fuelConsumption = GameplayManager.Instance.ComputeFuelConsumptionLandOnGarden();
 
+        // As on a rocky planet, short fuel opens the last-chance popup with no callback.
+        if (fuelConsumption > GameplayManager.Instance.Player.Fuel)
+        {
+            GameplayManager.Instance.ShowPopupLastChance(null);
+        }
+        else
+        {
+            GameplayManager.Instance.ChangeFuel(-fuelConsumption, true);
+            GameplayManager.Instance.ChangeHull(-GameplayManager.Instance.ComputeDamagesLandOnGarden(), true);
+        }
+    }
 
     public void ShowPopupLand()
     {

@@ -98,7 +98,10 @@ public class SolarSystemView : MonoBehaviour
 	{
 		if (GameplayManager.Instance.Player.IndexOrbitSpatialObject == GameplayManager.Instance.Player.SelectedSpatialObjectInfo.Index)
 		{
-			OpenOrbitalView();
+			if (!GameplayManager.Instance.ShowGameOver())
+			{
+				OpenOrbitalView();
+			}
 			return;
 		}
 
@@ -208,7 +211,15 @@ public class SolarSystemView : MonoBehaviour
 				view.AbandonedSpaceShipView.GetComponent<ViewConfiguration>().ChangeView();
 				break;
 			case SpatialObjectType.JAStation:
+				// Once the legacy red was seen, the station opens the black hole orbit view, the way to
+				// the red ending.
+				if (GameplayManager.Instance.Player.IsLegacyRedViewed)
+				{
+					view.OrbitalBlackHoleView.ChangeView();
+					break;
+				}
 				view.InstantiateView(RenderingReference.Instance.PrefabGreenEnding);
+				GameplayManager.Instance.PublishScore(GameplayManager.Instance.ScoreGreenEnding);
 				break;
 		}
 	}

@@ -34,6 +34,7 @@ public class SpaceStationView : MonoBehaviour
         // viewed it.
         if (GameplayManager.Instance.Player.SelectedSpatialObjectInfo.Type == SpatialObjectType.SpaceStationLegacy && !GameplayManager.Instance.Player.IsLegacyRedViewed)
         {
+            GameplayManager.Instance.Player.IsLegacyRedViewed = true;
             View.Instance.InstantiateView(RenderingReference.Instance.PrefabLegacyRed, true);
         }
     }

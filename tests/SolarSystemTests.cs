@@ -217,6 +217,24 @@ public class SolarSystemTests
 		Assert.True(Shown(V.LandView));
 		Assert.Null(Program.Find(Modal + "PopupArtifact"));
 		Assert.Equal(unknown - 1, P.ListUnknownArtifacts.Count);
+
+		// A garden: its landing charges fuel and hull; a take-off short of fuel with the last chance lost ends the game.
+		PlanetInfo garden = Goto<PlanetInfo>(SpatialObjectType.TerrestrialPlanet, p => p != planet);
+		garden.Type = SpatialObjectType.GardenPlanet;
+		garden.IndexRendering = garden.IndexBackground = 0;
+		Orbit(garden);
+		fuel = P.Fuel;
+		int hull = P.Hull;
+		Tap("Canvas/OrbitalView/Garden/Panel/Land");
+		Tap(Modal + "PopupLanding/Ok");
+		Assert.Equal(new[] { fuel - Cost(Pw * 2), hull - Cost(100 / (Res * 5)) }, new[] { P.Fuel, P.Hull });
+		Assert.True(Shown(V.GardenView));
+		P.Fuel = 1;
+		P.LastChance = 0;
+		Tap("Canvas/GardenView/PanelButtons/TakeOff");
+		Tap(Modal + "PopupLastChance/Ok");
+		Assert.Equal(GameOverType.OutOfFuel, P.GameOver);
+		Assert.True(MainView.Instance.ui.PopupEnd.IsVisible);
 		Assert.Empty(Host.Errors);
 	}
 
@@ -261,6 +279,17 @@ public class SolarSystemTests
 		Assert.True(Gm.IsInBlackHoleMode);
 		Assert.True(Shown(V.GalaxyView));
 		Assert.True(Shown(V.GalaxyView.ui.CancelButton));
+
+		// Once the legacy red was seen, the JA station opens the black hole orbit view: the red ending.
+		NewGame();
+		Give(TechnologyType.WormholeGenerator);
+		Ship.AddResource(ResourceType.Omega, 1, true);
+		P.IsLegacyRedViewed = true;
+		Orbit(Goto<JAStationInfo>(SpatialObjectType.JAStation));
+		Assert.True(Shown(V.OrbitalBlackHoleView));
+		Tap("Canvas/OrbitalBlackHoleView/Panel/Wormhole");
+		Assert.True(P.IsRedEnding);
+		Assert.True(Shown(V.Endings.Find("RedEnding(Clone)")));
 		Assert.Empty(Host.Errors);
 	}
 
@@ -274,9 +303,14 @@ public class SolarSystemTests
 		Assert.Equal(100, P.Fuel);
 		Assert.Equal(0, V.Endings.childCount);
 
-		Orbit(Goto<SpaceStationInfo>(SpatialObjectType.SpaceStationLegacy));
+		SpaceStationInfo legacy = Goto<SpaceStationInfo>(SpatialObjectType.SpaceStationLegacy);
+		Orbit(legacy);
 		Tap("Canvas/SpaceStationView/Deliver");
 		Assert.True(Shown(V.Endings.GetChild(0)));
+		// Shown once.
+		Orbit(legacy);
+		Tap("Canvas/SpaceStationView/Deliver");
+		Assert.Equal(1, V.Endings.childCount);
 		Assert.Empty(Host.Errors);
 	}
 

@@ -134,10 +134,22 @@ public class SystemsTests
 		string id = Data.Instance.Achievements.Find(a => a.Type == AchievementType.GetGold).SteamID;
 		Assert.Contains("achievement " + id + " stored", Host.Records);
 
-		// KeepBest: a lower score does not replace the best one (no test publishes more than this).
-		LeaderBoardManager.Instance.PublishScore(1000000);
-		LeaderBoardManager.Instance.PublishScore(42);
-		Assert.Contains("score 42 uploaded to Best astronauts, best 1000000", Host.Records);
+		// The green ending at the JA station publishes its score plus ScorePerHuman a ton of humans aboard.
+		Gm.Player.CurrentStar = GalaxyView.Instance.Stars[Gm.PositionGreenObjective];
+		Gm.Player.CurrentStar.CreateSolarSystem();
+		Gm.Player.SpaceShip.AddResource(ResourceType.Human, 3, true);
+		Game.Click(Stars + Gm.Player.CurrentStar.transform.GetSiblingIndex(), 1);
+		Game.Click("Canvas/SolarSystemView/SpatialObjects/SpatialObject(Clone)#1");
+		Game.Click("Canvas/SolarSystemView/PanelOrbit/Orbit", 2);
+		// The best one may come from another test's ending: Steam keeps it.
+		string best = Host.Records.Single(r => r.StartsWith("score 23000 uploaded to Best astronauts, best ")).Split(' ').Last();
+		Assert.True(int.Parse(best) >= 23000);
+		// KeepBest: with no humans aboard, the lower score does not replace the best one.
+		Gm.Player.SpaceShip.LoseResource(ResourceType.Human, 3);
+		Game.Click("Canvas/MainView/MainButtons/SolarSystemButton", 2);
+		Game.Click("Canvas/SolarSystemView/SpatialObjects/SpatialObject(Clone)#1");
+		Game.Click("Canvas/SolarSystemView/PanelOrbit/Orbit");
+		Assert.Contains("score 20000 uploaded to Best astronauts, best " + best, Host.Records);
 		Assert.Empty(Host.Errors);
 	}
 
