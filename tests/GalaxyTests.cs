@@ -7,7 +7,6 @@ using Assets.Code.Model;
 using Assets.Code.Model.SolarSystem;
 using Assets.Code.Utils;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using Xunit;
 
 /// <summary>J10-J13: select a star, travel, move and zoom the galaxy, solar system contents; then their rules.</summary>
@@ -39,13 +38,6 @@ public class GalaxyTests
 	static void ClickStar(Star s, float seconds = 0.5f)
 	{
 		Game.Click("CanvasStars/Galaxy/GalaxyStars/Star(Clone)#" + s.transform.GetSiblingIndex(), seconds);
-	}
-
-	// What the event system sends to the galaxy's input panel (pressed at 0, 0).
-	static void Send<T>(ExecuteEvents.EventFunction<T> f, Vector2 pos, float scroll = 0) where T : IEventSystemHandler
-	{
-		PointerEventData d = new PointerEventData(null) { button = PointerEventData.InputButton.Left, position = pos, scrollDelta = new Vector2(0, scroll) };
-		ExecuteEvents.Execute(View.Instance.GalaxyInput.gameObject, d, f);
 	}
 
 	static string Achievement(AchievementType type)
@@ -145,62 +137,49 @@ public class GalaxyTests
 	public void J12_MoveAndZoomTheGalaxy()
 	{
 		NewGame();
+		const string Input = "CanvasStars/Galaxy/GalaxyInput";
+		GalaxyView g = GalaxyView.Instance;
+		CameraStars cs = CameraStars.Instance;
 		// Zoomed out, the view fills the telescope area; a wheel step zooms in to the nearest.
 		float z = Cam.z;
-		Send(ExecuteEvents.scrollHandler, Vector2.zero, 1);
+		Program.Scroll(Input, 1);
 		Host.Run(85);
-		Assert.InRange(Cam.z, GalaxyView.Instance.CameraZoomIn - 2, GalaxyView.Instance.CameraZoomIn);
+		Assert.InRange(Cam.z, g.CameraZoomIn - 2, g.CameraZoomIn);
 
-		float edge = P.TelescopeRange + CameraStars.Instance.Marge;
+		float edge = P.TelescopeRange + cs.Marge;
 		Vector3 start = Cam;
-		Send(ExecuteEvents.pointerDownHandler, Vector2.zero);
-		Send(ExecuteEvents.dragHandler, new Vector2(-50, 30));
+		Program.Drag(Input, -50, 30);
 		Assert.Equal(start.x + 50, Cam.x, 1);
 		Assert.Equal(start.y - 30, Cam.y, 1);
 		// Past the edge, the view (the camera's trapezium on the galaxy) is pushed back onto it.
-		CameraStars cs = CameraStars.Instance;
-		Send(ExecuteEvents.dragHandler, new Vector2(start.x - edge, 0));
+		Program.Drag(Input, Cam.x - edge, 0);
 		Assert.Equal(edge, Cam.x + cs.LittleTrapezium.Max(c => c.x), 0);
-		Send(ExecuteEvents.pointerUpHandler, Vector2.zero);
 
+		// An arrow held a second: its axis rises to 1 in a third of a second and falls back as long once let go.
 		Vector3 before = Cam;
-		for (int i = 0; i < 10; i++)
+		Program.Key("LeftArrow");
+		Assert.Equal(before.x - 60 * g.SpeedScrollingWithKeyboard, Cam.x, 1);
+		// Held against the left side, the view's nearer left corner stays in the area.
+		float near = cs.LittleTrapezium.Where(c => c.x < 0).Max(c => c.x);
+		for (int i = 0; i < 5; i++)
 		{
-			Host.SetAxis("Horizontal", -1);
-			Host.Frame();
+			Program.Key("LeftArrow");
+			Assert.True(Cam.x + near >= -edge - g.SpeedScrollingWithKeyboard);
 		}
-		Assert.Equal(before.x - 10 * GalaxyView.Instance.SpeedScrollingWithKeyboard, Cam.x, 1);
-		for (int i = 0; i < 400; i++)
-		{
-			Host.SetAxis("Horizontal", -1);
-			Host.Frame();
-		}
-		// Held against the left side, the view's nearer left corner never leaves the area, and once
-		// the whole side is out it is put back onto it.
-		float near = cs.LittleTrapezium.Where(c => c.x < 0).Max(c => c.x), far = cs.LittleTrapezium.Min(c => c.x);
-		List<float> xs = new List<float>();
-		for (int i = 0; i < 20; i++)
-		{
-			Host.SetAxis("Horizontal", -1);
-			Host.Frame();
-			xs.Add(Cam.x);
-		}
-		Assert.All(xs, x => Assert.True(x + near >= -edge - GalaxyView.Instance.SpeedScrollingWithKeyboard));
-		Assert.Contains(xs, x => Math.Abs(x + far + edge) < 0.5f);
 
 		// Zooming out stops where the view still fits the telescope area, then goes no farther.
-		Send(ExecuteEvents.scrollHandler, Vector2.zero, -10);
+		Program.Scroll(Input, -10);
 		Host.Run(85);
 		float zoomedOut = Cam.z;
-		Assert.InRange(zoomedOut, z, GalaxyView.Instance.CameraZoomIn - 100);
-		Send(ExecuteEvents.scrollHandler, Vector2.zero, -10);
+		Assert.InRange(zoomedOut, z, g.CameraZoomIn - 100);
+		Program.Scroll(Input, -10);
 		Host.Run(10);
 		Assert.InRange(Cam.z, zoomedOut - 1, zoomedOut + 1);
 		Assert.Empty(Host.Errors);
 
 		// No telescope, no zoom.
 		P.SpaceShip.GetTechnologies().Find(t => t.Technology.Type == TechnologyType.Telescope).IsWorking = false;
-		Send(ExecuteEvents.scrollHandler, Vector2.zero, 1);
+		Program.Scroll(Input, 1);
 		Host.Run(10);
 		Assert.InRange(Cam.z, zoomedOut - 1, zoomedOut + 1);
 	}

@@ -122,7 +122,9 @@ namespace UnityEngine.EventSystems
 		public static EventFunction<IPointerDownHandler> pointerDownHandler { get; } = (h, d) => h.OnPointerDown((PointerEventData)d);
 		public static EventFunction<IPointerUpHandler> pointerUpHandler { get; } = (h, d) => h.OnPointerUp((PointerEventData)d);
 		public static EventFunction<IPointerClickHandler> pointerClickHandler { get; } = (h, d) => h.OnPointerClick((PointerEventData)d);
+		public static EventFunction<IBeginDragHandler> beginDragHandler { get; } = (h, d) => h.OnBeginDrag((PointerEventData)d);
 		public static EventFunction<IDragHandler> dragHandler { get; } = (h, d) => h.OnDrag((PointerEventData)d);
+		public static EventFunction<IEndDragHandler> endDragHandler { get; } = (h, d) => h.OnEndDrag((PointerEventData)d);
 		public static EventFunction<IScrollHandler> scrollHandler { get; } = (h, d) => h.OnScroll((PointerEventData)d);
 
 		private static List<T> GetEventList<T>(GameObject go) where T : IEventSystemHandler
@@ -170,6 +172,19 @@ namespace UnityEngine.EventSystems
 			for (Transform t = root == null ? null : root.transform; t != null; t = t.parent)
 			{
 				if (Execute(t.gameObject, eventData, callbackFunction))
+				{
+					return t.gameObject;
+				}
+			}
+			return null;
+		}
+
+		// The object, or its nearest parent, that has a handler of T.
+		public static GameObject GetEventHandler<T>(GameObject root) where T : IEventSystemHandler
+		{
+			for (Transform t = root == null ? null : root.transform; t != null; t = t.parent)
+			{
+				if (CanHandleEvent<T>(t.gameObject))
 				{
 					return t.gameObject;
 				}
