@@ -386,6 +386,7 @@ public static class Scene5
 		VC(derelict, true);
 		AbandonedSpaceShipView.UI dui = derelict.ui = new AbandonedSpaceShipView.UI();
 		dui.PanelButtons = C<Panel>(derelict, "PanelButtons");
+		dui.PanelButtons.IsVisible = true;
 		// The derelict's miniature: a sprite.
 		dui.OtherSpaceShipPlaceHolderPosition = C<SpriteRenderer>(derelict, "OtherSpaceShipPlaceHolderPosition").transform;
 		dui.ButtonTakeOver = B(dui.PanelButtons, "Board", derelict.ShowPopupBoard).transform;

@@ -74,6 +74,7 @@ public class ShipTests
 
 		// Take all: the iron fills the free slot, the water stays on the derelict.
 		Game.Click("Canvas/AbandonedSpaceShipView/PanelButtons/ShowCargo");
+		Assert.False(Active("Canvas/AbandonedSpaceShipView/PanelButtons"));
 		Game.Click("Canvas/AbandonedSpaceShipView/PanelCargoButtons/TakeAll");
 		Game.Click(M + "PopupConfirm/Ok");
 		Assert.Equal(30, Tons(Ship, ResourceType.Iron));
