@@ -274,6 +274,7 @@ public static class Scene5
 			geoScan.ui.ResourceValue.Add(Scenes.Label(icon.transform, "Value"));
 		}
 		Fill(geoScan, geoScan.transform);
+		Scenes.Label(geoScan.ui.PanelAnomaly, "Text", "anomaly");
 
 		FadeToBlack fade = v.FadeToBlack = C<FadeToBlack>(v.CanvasModal, "FadeToBlack");
 		fade.gameObject.AddComponent<Image>();
@@ -435,7 +436,7 @@ public static class Scene5
 
 		OrbitalViewRocky rocky = C<OrbitalViewRocky>(orbital, "Rocky");
 		v.OrbitalRockyView = rocky.transform;
-		Panel panel = OrbitPanel(rocky, true);
+		Panel panel = OrbitPanel(rocky, true, true);
 		rocky.ui = new OrbitalViewRocky.UI { Panel = panel, PlanetAnimator = planetAnimator, ButtonScan = marks["Scan"] };
 		B(panel, "Land", rocky.ShowPopupLand);
 		rocky.ui.ButtonLifeSeed = B(panel, "LifeSeed", rocky.PlantLifeSeed).transform;
@@ -444,13 +445,12 @@ public static class Scene5
 		rocky.ui.FuelText = Scenes.Label(landing.transform, "Fuel");
 
 		OrbitalViewGas gas = v.OrbitalGasView = C<OrbitalViewGas>(orbital, "Gas", false);
-		gas.ui = new OrbitalViewGas.UI { Panel = OrbitPanel(gas, false) };
+		gas.ui = new OrbitalViewGas.UI { Panel = OrbitPanel(gas, false, true) };
 		gas.ui.ButtonScan = marks["Scan"];
-		B(gas.ui.Panel, "Probe", gas.ShowPopupProbe);
 
 		OrbitalViewGarden garden = C<OrbitalViewGarden>(orbital, "Garden", false);
 		v.OrbitalGardenView = garden.transform;
-		panel = OrbitPanel(garden, true);
+		panel = OrbitPanel(garden, true, true);
 		garden.ui = new OrbitalViewGarden.UI { Panel = panel, ButtonScan = marks["Scan"] };
 		B(panel, "Land", garden.ShowPopupLand);
 		landing = garden.ui.PopupLanding = Pop<Popup>(garden, "PopupLanding", true, panel.Show);
@@ -460,16 +460,17 @@ public static class Scene5
 
 		Transform starView = O("OrbitalStarView", canvas, false);
 		v.OrbitalStarView = VC(starView, true);
-		OrbitPanel(starView, false);
+		OrbitPanel(starView, false, false);
 
 		OrbitalViewBlackHole blackHole = C<OrbitalViewBlackHole>(canvas, "OrbitalBlackHoleView", false);
 		v.OrbitalBlackHoleView = VC(blackHole, true);
-		blackHole.ui = new OrbitalViewBlackHole.UI { Panel = OrbitPanel(blackHole, false) };
+		blackHole.ui = new OrbitalViewBlackHole.UI { Panel = OrbitPanel(blackHole, false, false) };
 		blackHole.ui.ButtonWormhole = B(blackHole.ui.Panel, "Wormhole", blackHole.EnterBlackHole).transform;
 	}
 
-	// The buttons' panel of an orbital view: drill (planets) or probe (gas planets, stars), and the scan.
-	static Panel OrbitPanel(Component view, bool drill)
+	// The buttons' panel of an orbital view: drill (planets) or probe (gas planets, stars), and the scan of
+	// the views that show it with a working GeoScan.
+	static Panel OrbitPanel(Component view, bool drill, bool scan)
 	{
 		Panel panel = C<Panel>(view, "Panel");
 		if (drill)
@@ -480,7 +481,10 @@ public static class Scene5
 		{
 			BA(panel, "Probe", () => v.ProbeView.ShowPopupProbe(panel));
 		}
-		B(panel, "Scan", geoScan.Show);
+		if (scan)
+		{
+			B(panel, "Scan", geoScan.Show);
+		}
 		return panel;
 	}
 

@@ -176,7 +176,7 @@ public class SolarSystemTests
 		Tap(Rocky + "Panel/Scan");
 		Assert.Equal(planet.ListResourceQuantity.Select(q => q.Tons > 10 ? "+" : "-"), Enumerable.Range(0, planet.ListResourceQuantity.Count).Select(i => Text(Modal + "PopupGeoScan/Resource" + i + "/Value")));
 		Assert.Null(Program.Find(Modal + "PopupGeoScan/Resource" + planet.ListResourceQuantity.Count));
-		Assert.NotNull(Program.Find(Modal + "PopupGeoScan/PanelAnomaly"));
+		Assert.Equal("Anomaly detected", Text(Modal + "PopupGeoScan/PanelAnomaly/Text"));
 		Tap(Modal + "PopupGeoScan/Close");
 
 		Orbit(Goto<PlanetInfo>(SpatialObjectType.TerrestrialPlanet, p => !p.HasArtifact));
