@@ -43,6 +43,14 @@ public static class Scene5
 		v.AnimatorCameras = cameras.gameObject.AddComponent<Animator>();
 		Fill(v, cameras, "CameraSpace", "CameraGUI", "CameraStars", "CameraGUIPostEffect", "CameraGUIModal", "CameraGUIFx", "CameraWarpZone");
 		v.CameraWarpZone.gameObject.SetActive(false);
+		// The warp camera shakes harder through the jump.
+		v.CameraWarpZone.gameObject.AddComponent<Shacking>();
+		// The current star's pixel particles, on at quality 1 (the options' QualityChange reaches them under View).
+		ParticleEmitterPreWarm particles = C<ParticleEmitterPreWarm>(v, "StarParticles");
+		particles.particleEmitter = particles.gameObject.AddComponent<ParticleEmitter>();
+		particles.particleEmitter.worldVelocity = new Vector3(20, 0, 0);
+		particles.particleRenderer = particles.gameObject.AddComponent<ParticleRenderer>();
+		particles.ParticleType = ParticleType.PixelTexture;
 		v.CameraStars.gameObject.AddComponent<CameraStars>();
 		v.CameraStars.transform.position = new Vector3(0, 0, -1000);
 		v.CameraGUIFxColorCorrection = v.CameraGUIFx.gameObject.AddComponent<ColorCorrectionCurves>();
@@ -294,6 +302,11 @@ public static class Scene5
 		skip.Button = skip.gameObject.AddComponent<Button>();
 		skip.Text = Scenes.Label(skip.transform, "Text", "skip");
 		skip.Button.onClick.AddListener(() => warp.SkipTravel(true));
+		ParticleSystemScaler scaler = C<ParticleSystemScaler>(warp, "Particles");
+		scaler.Particlesystem = scaler.gameObject.AddComponent<ParticleSystem>();
+		scaler._initialStartSize = scaler.Particlesystem.startSize;
+		scaler._initialStartSpeed = scaler.Particlesystem.startSpeed;
+		scaler._isInitialized = true;
 
 		GalaxyView galaxy = v.GalaxyView = C<GalaxyView>(canvas, "GalaxyView");
 		galaxy.CameraZoomTranslation = AnimationCurve.Linear(0, 0, 1, 0);
@@ -433,6 +446,7 @@ public static class Scene5
 		v.PlanetSurface = Scenes.Child<Renderer>(v.Planet3D, "PlanetSurface").transform;
 		v.PlanetAtmosphere = Scenes.Child<Renderer>(v.Planet3D, "PlanetAtmosphere").transform;
 		Fill(v, v.Planet3D, "PlanetClouds", "PlanetTerraformation");
+		v.PlanetClouds.gameObject.AddComponent<SU_Planet>().planetRotation = new Vector3(0, 3, 0);
 
 		OrbitalViewRocky rocky = C<OrbitalViewRocky>(orbital, "Rocky");
 		v.OrbitalRockyView = rocky.transform;
@@ -496,6 +510,10 @@ public static class Scene5
 		SpaceShipView.UI ui = ship.ui = new SpaceShipView.UI { AnimatorSpaceShip = ship.gameObject.AddComponent<Animator>() };
 		v.SpaceShipModelsView = ui.Models = O("Models", ship.transform);
 		Transform panel = v.SpaceShipPanelView = O("Panel", ship.transform);
+		// Beside the ship, which is larger on a phone (its ScaleAdapter).
+		RectAdapter rect = panel.gameObject.AddComponent<RectAdapter>();
+		rect.RectComputer = new Rect(600, 0, 400, 700);
+		rect.RectMobile = new Rect(800, 0, 600, 1050);
 		ui.BackButton = RT(B(panel, "Back", v.BackToPreviousView));
 		ui.ButtonTechnology = B(panel, "Technology", v.PopupTechnology.Show).transform;
 		ui.Maintenance = O("Maintenance", panel);

@@ -49,8 +49,8 @@ public class StoryTests
 	[Fact]
 	public void J23_Adventures()
 	{
-		// Seed 25: "Aliens offer [water] for [peace]", then "A dead [ship] drifts near a [star]".
-		Game.Start(5, 25);
+		// Seed 5: "Aliens offer [water] for [peace]", then "A dead [ship] drifts near a [star]".
+		Game.Start(5, 5);
 		Host.Run(6);
 		TravelToNewStar();
 		Assert.Equal("Aliens offer " + Alien("water") + " for " + Alien("peace") + ".", AdventureView.Instance.ui.Text.text);

@@ -170,7 +170,7 @@ public class SystemsTests
 	static AutoRotate rotate;
 	static ParticleEmitterPreWarm emitter;
 
-	// Scene 5 with the adapters, an ExcludeOnMobile and a pre-warmed emitter it lacks.
+	// Scene 5 with a ScaleAdapter and an ExcludeOnMobile it lacks; its own RectAdapter and pre-warmed emitter.
 	static void StartAdapters(bool mobile)
 	{
 		Host.Reset();
@@ -184,19 +184,15 @@ public class SystemsTests
 			Scene5.Build();
 			scale = Scenes.Child<ScaleAdapter>(null, "Scale");
 			scale.SpecificScaleMobile = 2;
-			rect = Scenes.Child<RectAdapter>(null, "Rect");
-			rect.RectComputer = new Rect(1, 2, 30, 40);
-			rect.RectMobile = new Rect(5, 6, 70, 80);
 			ExcludeOnMobile exclude = Scenes.Child<ExcludeOnMobile>(null, "Exclude");
 			excluded = Scenes.Obj("Excluded", null, true);
 			rotate = exclude.gameObject.AddComponent<AutoRotate>();
 			exclude.GameObjectsToExclude = new[] { excluded };
 			exclude.BehavoursToExclude = new MonoBehaviour[] { rotate };
-			emitter = Scenes.Child<ParticleEmitterPreWarm>(null, "Emitter");
-			emitter.particleEmitter = emitter.gameObject.AddComponent<ParticleEmitter>();
-			emitter.particleRenderer = emitter.gameObject.AddComponent<ParticleRenderer>();
 		});
 		Host.LoadScene(99);
+		rect = View.Instance.SpaceShipPanelView.GetComponent<RectAdapter>();
+		emitter = View.Instance.GetComponentInChildren<ParticleEmitterPreWarm>();
 		Host.Frame();
 		Host.Frame();
 	}
@@ -206,15 +202,15 @@ public class SystemsTests
 	{
 		StartAdapters(false);
 		Assert.Equal(new Vector3(1, 1, 1), scale.transform.localScale);
-		Assert.Equal(new Vector2(1, 2), ((RectTransform)rect.transform).anchoredPosition);
-		Assert.Equal(new Vector2(30, 40), ((RectTransform)rect.transform).sizeDelta);
+		Assert.Equal(rect.RectComputer.position, ((RectTransform)rect.transform).anchoredPosition);
+		Assert.Equal(rect.RectComputer.size, ((RectTransform)rect.transform).sizeDelta);
 		Assert.True(excluded != null && rotate != null);
 		Assert.True(emitter.particleEmitter.enabled);
 
 		StartAdapters(true);
 		Assert.Equal(new Vector3(2, 2, 1), scale.transform.localScale);
-		Assert.Equal(new Vector2(5, 6), ((RectTransform)rect.transform).anchoredPosition);
-		Assert.Equal(new Vector2(70, 80), ((RectTransform)rect.transform).sizeDelta);
+		Assert.Equal(rect.RectMobile.position, ((RectTransform)rect.transform).anchoredPosition);
+		Assert.Equal(rect.RectMobile.size, ((RectTransform)rect.transform).sizeDelta);
 		Assert.True(excluded == null && rotate == null);
 		Assert.False(emitter.particleEmitter.enabled);
 		Assert.False(emitter.particleRenderer.enabled);
