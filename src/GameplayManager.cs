@@ -569,7 +569,7 @@ public class GameplayManager : MonoBehaviour
     /// </summary>
     public void PublishScore(int scoreEnding)
     {
-        int tonsOfHuman = Instance.Player.SpaceShip.GetResources().FindAll(r => r.Resource.Type == ResourceType.Human).Sum(r => r.Tons);
+        int tonsOfHuman = Player.SpaceShip.GetResources().FindAll(r => r.Resource.Type == ResourceType.Human).Sum(r => r.Tons);
         LeaderBoardManager.Instance.PublishScore(scoreEnding + tonsOfHuman * ScorePerHuman);
     }
 
