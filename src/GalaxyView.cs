@@ -495,6 +495,7 @@ public class GalaxyView : MonoBehaviour
 		{
 			// Black hole mode is cleared before travel, and travel from it never costs resources.
 			GameplayManager.Instance.IsInBlackHoleMode = false;
+			MainView.Instance.ShowButtons();
 			ApplyTravelToSelectedStar(false);
 		}
 		else
@@ -1045,6 +1046,7 @@ public class GalaxyView : MonoBehaviour
 	public void ReturnToBlackHole()
 	{
 		GameplayManager.Instance.IsInBlackHoleMode = false;
+		MainView.Instance.ShowButtons();
 		View.Instance.OrbitalBlackHoleView.ChangeView();
 	}
 

@@ -267,7 +267,8 @@ public class SolarSystemTests
 	{
 		NewGame();
 		Give(TechnologyType.WormholeGenerator);
-		Orbit(Goto<StarInfo>(SpatialObjectType.Star, null, SolarSystemType.BlackHole));
+		StarInfo blackHole = Goto<StarInfo>(SpatialObjectType.Star, null, SolarSystemType.BlackHole);
+		Orbit(blackHole);
 		Assert.Equal(100 - Cost(15 / Res), P.Hull);
 		Tap("Canvas/OrbitalBlackHoleView/Panel/Wormhole");
 		Assert.Equal(Desc("omegaNeeded"), V.Popup.Description.text);
@@ -279,6 +280,25 @@ public class SolarSystemTests
 		Assert.True(Gm.IsInBlackHoleMode);
 		Assert.True(Shown(V.GalaxyView));
 		Assert.True(Shown(V.GalaxyView.ui.CancelButton));
+
+		// Cancel, then a jump to another black hole within reach: the main buttons are back both times.
+		Tap("Canvas/GalaxyView/Cancel");
+		Assert.True(Shown(V.OrbitalBlackHoleView));
+		Orbit(blackHole);
+		Assert.True(Shown(V.OrbitalBlackHoleView));
+		Ship.AddResource(ResourceType.Omega, 1, true);
+		Give(TechnologyType.SpaceFolder);
+		Tap("Canvas/OrbitalBlackHoleView/Panel/Wormhole");
+		Star hole = GalaxyView.Instance.Stars.First(s => s != P.CurrentStar && s.Type == SolarSystemType.BlackHole
+			&& 1.1275f * Vector3.Distance(s.RectTransform.anchoredPosition, P.CurrentStar.RectTransform.anchoredPosition) <= P.SpaceFolderRange);
+		// Only black holes are shown, and a click path counts the shown ones.
+		Tap("CanvasStars/Galaxy/GalaxyStars/Star(Clone)#" + GalaxyView.Instance.Stars.Where(s => s.gameObject.activeSelf).ToList().IndexOf(hole));
+		Game.Click("Canvas/GalaxyView/PopupStar/Travel", 5);
+		Assert.Same(hole, P.CurrentStar);
+		Assert.False(Gm.IsInBlackHoleMode);
+		Host.PressButton("SpaceShip");
+		Host.Run(1.5f);
+		Assert.True(Shown(V.SpaceShipView));
 
 		// Once the legacy red was seen, the JA station opens the black hole orbit view: the red ending.
 		NewGame();
