@@ -30,7 +30,7 @@ public class GalaxyTests
 		return 1.1275f * Vector3.Distance(s.RectTransform.anchoredPosition, P.CurrentStar.RectTransform.anchoredPosition);
 	}
 
-	static Star Near(float min, float max, Func<Star, bool> more = null)
+	internal static Star Near(float min, float max, Func<Star, bool> more = null)
 	{
 		return Stars.First(s => s != P.CurrentStar && Distance(s) > min && Distance(s) <= max && (more == null || more(s)));
 	}

@@ -289,8 +289,7 @@ public class SolarSystemTests
 		Ship.AddResource(ResourceType.Omega, 1, true);
 		Give(TechnologyType.SpaceFolder);
 		Tap("Canvas/OrbitalBlackHoleView/Panel/Wormhole");
-		Star hole = GalaxyView.Instance.Stars.First(s => s != P.CurrentStar && s.Type == SolarSystemType.BlackHole
-			&& 1.1275f * Vector3.Distance(s.RectTransform.anchoredPosition, P.CurrentStar.RectTransform.anchoredPosition) <= P.SpaceFolderRange);
+		Star hole = GalaxyTests.Near(0, P.SpaceFolderRange, s => s.Type == SolarSystemType.BlackHole);
 		// Only black holes are shown, and a click path counts the shown ones.
 		Tap("CanvasStars/Galaxy/GalaxyStars/Star(Clone)#" + GalaxyView.Instance.Stars.Where(s => s.gameObject.activeSelf).ToList().IndexOf(hole));
 		Game.Click("Canvas/GalaxyView/PopupStar/Travel", 5);
