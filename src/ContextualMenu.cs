@@ -31,7 +31,7 @@ public class ContextualMenu : MonoBehaviour
     private TechnologyItem _technologyItem;
 
 
-    private void FixedUpdate()
+    private void Update()
     {
         // A click or touch outside the menu's rectangle closes it, re-enables item dragging and
         // clears the selected resource.

@@ -206,7 +206,7 @@ public class GalaxyView : MonoBehaviour
 			{
 				if (resultDice <= ss.Probability)
 				{
-					if (solarSystemFound == null || resultDice > solarSystemFound.Probability)
+					if (solarSystemFound == null || ss.Probability < solarSystemFound.Probability)
 					{
 						solarSystemFound = ss;
 					}

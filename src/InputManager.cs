@@ -17,7 +17,7 @@ public class InputManager : MonoBehaviour
 	{
         // A 0.6 s delay between view shortcuts stops repeated triggers while a transition plays.
         bool enoughTimeSinceLastInput = Time.time - _lastInput > .6f;
-	    if (enoughTimeSinceLastInput &&
+	    if (enoughTimeSinceLastInput && View.Instance.CurrentViewConfiguration != null &&
 	    View.Instance.CurrentViewConfiguration.CurrentScreenTransition.ShowMain &&
         !PopupManager.Instance.RemainsModalPopups)
 	    {

@@ -20,6 +20,8 @@ public class Shacking : MonoBehaviour {
         {
             _initialPosition = transform.position;
         }
+        // Until the first shake the object stays where it is.
+        _startPosition = _endPosition = transform.position;
     }
 	// Update is called once per frame
 	void Update () 

@@ -232,7 +232,7 @@ public class SoundReference : MonoBehaviour
     }
 
     // Sound methods
-    public void PlaySound(AudioClip audioClip)
+    public void PlaySound(AudioClip audioClip, bool loop = false)
     {
         if (AudioSource != null)
         {
@@ -243,11 +243,20 @@ public class SoundReference : MonoBehaviour
                 AudioSource.Stop();
             }
             _startFadeOut = float.MinValue;
-            AudioSource.loop = false;
+            AudioSource.loop = loop;
             AudioSource.volume = GameplayManager.Instance.Parameters.SoundVolume;
 
-            AudioSource.PlayOneShot(audioClip);
-            // Mute is set after PlayOneShot on every call, so it always follows the current
+            // A one-shot never loops: a looping sound plays as the source's clip.
+            if (loop)
+            {
+                AudioSource.clip = audioClip;
+                AudioSource.Play();
+            }
+            else
+            {
+                AudioSource.PlayOneShot(audioClip);
+            }
+            // Mute is set after playing on every call, so it always follows the current
             // SoundState setting.
             AudioSource.mute = !GameplayManager.Instance.Parameters.SoundState;
         }
@@ -320,22 +329,17 @@ public class SoundReference : MonoBehaviour
 
     public void PlayFuel()
     {
-        // Loop is set before PlaySound, which itself sets loop to false, so this assignment is
-        // overwritten.
-        AudioSource.loop = true;
-        PlaySound(Fuel);
+        PlaySound(Fuel, true);
     }
 
     public void PlayOxygen()
     {
-        AudioSource.loop = true;
-        PlaySound(Vital);
+        PlaySound(Vital, true);
     }
 
     public void PlayHull()
     {
-        AudioSource.loop = true;
-        PlaySound(Hulll);
+        PlaySound(Hulll, true);
     }
 
     public void PlayTechWin()

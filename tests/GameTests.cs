@@ -104,6 +104,18 @@ public class GameTests
 		UntilButtons();
 		Assert.True(MainView.Instance.ui.GalaxyButtonAnimator.GetBool("IsShowed"));
 		Assert.Empty(Host.Errors);
+
+		// A star takes the rarest type its roll reaches, whatever the order of the types.
+		Func<SolarSystemType[]> roll = () =>
+		{
+			galaxy.Stars.Clear();
+			UnityEngine.Random.InitState(1);
+			galaxy.CreateGalaxy();
+			return galaxy.Stars.Select(s => s.Type).ToArray();
+		};
+		SolarSystemType[] types = roll();
+		Data.Instance.SolarSystems.Reverse();
+		Assert.Equal(types, roll());
 	}
 
 	[Fact]

@@ -64,6 +64,7 @@ public class SystemsTests
 		// An effect fades out over DurationFadeOutFX and stops; muting follows Parameters.
 		AudioSource fx = SoundReference.Instance.AudioSource;
 		SoundReference.Instance.PlayFuel();
+		Assert.True(fx.loop && fx.isPlaying);
 		SoundReference.Instance.StopSound();
 		Host.Frame(0.1f);
 		Assert.InRange(fx.volume, 0.4f, 0.6f);
@@ -119,6 +120,10 @@ public class SystemsTests
 		Host.PressButton("Validation");
 		Host.Run(1);
 		Assert.NotEqual("SolarSystemView", View.Instance.CurrentView.name);
+		// No view configuration yet: the shortcuts wait for one.
+		View.Instance.CurrentViewConfiguration = null;
+		Host.PressButton("Galaxy");
+		Host.Run(1);
 		Assert.Empty(Host.Errors);
 	}
 
@@ -206,6 +211,12 @@ public class SystemsTests
 		Assert.Equal(rect.RectComputer.size, ((RectTransform)rect.transform).sizeDelta);
 		Assert.True(excluded != null && rotate != null);
 		Assert.True(emitter.particleEmitter.enabled);
+		// The warp camera shakes around where it stands from the first frame.
+		Transform warp = View.Instance.CameraWarpZone.transform;
+		warp.position = new Vector3(0, 0, -10);
+		warp.gameObject.SetActive(true);
+		Host.Frame();
+		Assert.Equal(-10, warp.position.z);
 
 		StartAdapters(true);
 		Assert.Equal(new Vector3(2, 2, 1), scale.transform.localScale);
