@@ -82,17 +82,22 @@ public class AnalyticsManager : MonoBehaviour
 
 	//--------------------------------------------------
 
+	bool _isQuitting;
+
 	void OnDisable()
 	{
-		// Both OnDisable and OnApplicationQuit call EndGame, so one quit can send GameDuration
-		// twice.
-		EndGame();
+		// On a quit OnApplicationQuit has sent GameDuration already.
+		if (!_isQuitting)
+		{
+			EndGame();
+		}
 	}
 
 	//--------------------------------------------------
 
 	void OnApplicationQuit()
 	{
+		_isQuitting = true;
 		EndGame();
 	}
 

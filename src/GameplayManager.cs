@@ -323,9 +323,9 @@ public class GameplayManager : MonoBehaviour
 				}
 				ResourceQuantity rq = new ResourceQuantity();
 				rq.ResourceType = resourceQuantity.ResourceType;
-				// At least 1 ton is always taken. For example, 50 tons at level 4 with power 10
-				// gives 20 tons, leaving 30.
-				rq.Tons = Mathf.Max((int) (resourceQuantity.Tons*level/gaugeMinePower), 1);
+				// At least 1 ton is taken while any is left. For example, 50 tons at level 4 with
+				// power 10 gives 20 tons, leaving 30.
+				rq.Tons = Mathf.Min(Mathf.Max((int) (resourceQuantity.Tons*level/gaugeMinePower), 1), resourceQuantity.Tons);
 				resourceQuantity.Tons -= rq.Tons;
 
 
@@ -382,10 +382,6 @@ public class GameplayManager : MonoBehaviour
             {
                 technologyToBreak = ultraDrill;
             }
-            else
-            {
-                AchievementManager.Instance.UnlockAchievement(AchievementType.BreakDrill);
-            }
 	    }
 	
 	    // The three outcomes are checked in order, each with its own roll, so only the first hit
@@ -405,6 +401,10 @@ public class GameplayManager : MonoBehaviour
 
 
 
+            if (technologyToBreak != null && technologyToBreak.Technology.Type == TechnologyType.Drill)
+            {
+                AchievementManager.Instance.UnlockAchievement(AchievementType.BreakDrill);
+            }
             View.Instance.ShowPopup(keyBroken, action);
 	    }
 	    else if (Dice.Range(0f, 100f) < level*level - levelDestroy1)

@@ -73,8 +73,8 @@ public class ParticleEmitterPreWarm : MonoBehaviour {
 
         if (lGetEmissionCountCalculated >= 1)
         {
-            // keep the fractional part, discard the integral as we have used it.
-            _lastTimeEmit *= (lGetEmissionCountCalculated - Mathf.Floor(lGetEmissionCountCalculated));
+            // keep the time of the fractional part, discard the integral as we have used it.
+            _lastTimeEmit = (lGetEmissionCountCalculated - Mathf.Floor(lGetEmissionCountCalculated)) / particleEmitter.minEmission;
             Emit((int)(lGetEmissionCountCalculated));
         }
      

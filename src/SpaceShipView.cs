@@ -65,10 +65,12 @@ public class SpaceShipView : MonoBehaviour
 
     /// <summary>
     /// Called again by every Show and Load method so the cached ship follows the player's current
-    /// ship, for instance after the ship has been replaced.
+    /// ship, for instance after the ship has been replaced, and a pending HideCargo does not hide
+    /// the view shown again.
     /// </summary>
     void Start()
     {
+        CancelInvoke("HideSpaceShipView");
         _currentSpaceShip = GameplayManager.Instance.Player.SpaceShip;
     }
 

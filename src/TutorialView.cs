@@ -62,12 +62,12 @@ public class TutorialView : MonoBehaviour
     public void ReadText()
     {
         // This re-reads the text of the step just shown. CurrentStep and _textId have both already
-        // moved past that step.
+        // moved past that step, _textId past its tooltip text too when it shows one.
         TutorialStep step = Steps[CurrentStep - 1];
 
         if (step.ShowPopupTutorial)
         {
-            ui.PopupTutorial.Description.text = AdventureReader.ReadTutorial(_textId - 1);
+            ui.PopupTutorial.Description.text = AdventureReader.ReadTutorial(_textId - (step.ShowTooltipTutorial ? 2 : 1));
         }
 
         if (step.ShowTooltipTutorial)

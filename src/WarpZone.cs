@@ -36,7 +36,8 @@ public class WarpZone : MonoBehaviour
         View.Instance.CanvasBackground.renderMode = RenderMode.WorldSpace;
 
         // The white fade starts once the animation has finished, after AnimationDuration seconds
-        // (4.8 by default).
+        // (4.8 by default). One still pending from a skipped warp would end this one early.
+        CancelInvoke("FadeOutWhite");
         Invoke("FadeOutWhite", AnimationDuration);
     }
 

@@ -217,6 +217,8 @@ public class SolarSystemTests
 		Assert.True(Shown(V.LandView));
 		Assert.Null(Program.Find(Modal + "PopupArtifact"));
 		Assert.Equal(unknown - 1, P.ListUnknownArtifacts.Count);
+		Tap("Canvas/LandView/PanelButtons/TakeOff");
+		Tap(Modal + "PopupTakeOff/Ok");
 
 		// A garden: its landing charges fuel and hull; a take-off short of fuel with the last chance lost ends the game.
 		PlanetInfo garden = Goto<PlanetInfo>(SpatialObjectType.TerrestrialPlanet, p => p != planet);

@@ -49,8 +49,8 @@ public class StoryTests
 	[Fact]
 	public void J23_Adventures()
 	{
-		// Seed 5: "Aliens offer [water] for [peace]", then "A dead [ship] drifts near a [star]".
-		Game.Start(5, 5);
+		// Seed 8: "Aliens offer [water] for [peace]", then "A dead [ship] drifts near a [star]".
+		Game.Start(5, 8);
 		Host.Run(6);
 		TravelToNewStar();
 		Assert.Equal("Aliens offer " + Alien("water") + " for " + Alien("peace") + ".", AdventureView.Instance.ui.Text.text);

@@ -79,7 +79,8 @@ namespace UnityEngine
 			Broadcast(all, "Update");
 			foreach (Invocation inv in invokes.Where(i => i.due <= Time.time).OrderBy(i => i.due).ToList())
 			{
-				invokes.Remove(inv);
+				// One cancelled by an earlier one of this frame does not run.
+				if (!invokes.Remove(inv)) continue;
 				if (!Object.IsNull(inv.owner) && !Send(inv.owner, inv.method))
 					Debug.LogError("Trying to Invoke method: " + inv.owner.GetType().Name + "." + inv.method + " couldn't be called.");
 			}

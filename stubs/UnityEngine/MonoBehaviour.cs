@@ -1,4 +1,4 @@
-// Stands in for Unity's engine: UnityEngine.MonoBehaviour (Invoke, coroutines; messages are sent by Host).
+// Stands in for Unity's engine: UnityEngine.MonoBehaviour (Invoke, CancelInvoke, coroutines; messages are sent by Host).
 using System.Collections;
 
 namespace UnityEngine
@@ -8,6 +8,11 @@ namespace UnityEngine
 		public void Invoke(string methodName, float time)
 		{
 			Host.invokes.Add(new Host.Invocation { owner = this, method = methodName, due = Time.time + time });
+		}
+
+		public void CancelInvoke(string methodName)
+		{
+			Host.invokes.RemoveAll(i => i.owner == this && i.method == methodName);
 		}
 
 		public Coroutine StartCoroutine(IEnumerator routine)
