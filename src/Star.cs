@@ -39,11 +39,8 @@ public class Star : MonoBehaviour, IScrollHandler
         // Distance in anchored UI units, scaled by 1.1275 before it is compared with the player's
         // ranges.
         var distanceToCurrentStar = 1.1275f * Vector3.Distance(this.RectTransform.anchoredPosition, GameplayManager.Instance.Player.CurrentStar.RectTransform.anchoredPosition);
-        // The names are crossed: inSpaceFolder is tested against TelescopeRange and inTelescope
-        // against SpaceFolderRange, so the popup and scroll calls below receive them that way
-        // round.
-        var inSpaceFolder = distanceToCurrentStar <= GameplayManager.Instance.Player.TelescopeRange;
-        var inTelescope = distanceToCurrentStar <= GameplayManager.Instance.Player.SpaceFolderRange;
+        var inTelescope = distanceToCurrentStar <= GameplayManager.Instance.Player.TelescopeRange;
+        var inSpaceFolder = distanceToCurrentStar <= GameplayManager.Instance.Player.SpaceFolderRange;
 
         // Clicking the current star opens its solar system view straight away and skips the range
         // checks.
@@ -53,18 +50,18 @@ public class Star : MonoBehaviour, IScrollHandler
             View.Instance.SolarSystemView.GetComponent<ViewConfiguration>().ChangeView();
             return;
         }
-        else if (this == GameplayManager.Instance.Player.SelectedStar && inSpaceFolder)
+        else if (this == GameplayManager.Instance.Player.SelectedStar && inTelescope)
         {
             // Rien. On a déjà affiché la popup.
             return;
         }
-        else if (inSpaceFolder || inTelescope)
+        else if (inTelescope || inSpaceFolder)
         {
             SoundReference.Instance.PlayTouchStar();
             GameplayManager.Instance.Player.SelectedStar = this;
             // Builds the system only on the first selection; later clicks reuse the stored list.
             this.CreateSolarSystem();
-            GalaxyView.Instance.ShowPopupStar(inTelescope, inSpaceFolder);
+            GalaxyView.Instance.ShowPopupStar(inSpaceFolder, inTelescope);
             View.Instance.SelectedStarSprite.GetComponent<Animator>().SetBool("Selected", true);
             this.SetPositionSelectStarRing();
         }
@@ -74,7 +71,7 @@ public class Star : MonoBehaviour, IScrollHandler
             View.Instance.SelectedStarSprite.GetComponent<Animator>().SetBool("Selected", false);
         }
 
-        if (inTelescope)
+        if (inSpaceFolder)
         {
             GalaxyView.Instance.ScrollToStarStart(this);
         }
