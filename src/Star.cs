@@ -194,14 +194,14 @@ public class Star : MonoBehaviour, IScrollHandler
         // Takes the composition with the smallest Probability that is still at least the roll, so
         // each Probability works as a cumulative upper bound. With bounds 30, 70 and 100, a roll
         // of 50 picks the 70 one. If no bound reaches the roll, no planets are generated.
-        float diceFloat = Dice.Range(0f, 100f);
+        float roll = Dice.Range(0f, 100f);
         SolarSystemComposition solarSystemComposition = null;
-        foreach (SolarSystemComposition solarSystemComposition2 in solarSystemCompositions)
+        foreach (SolarSystemComposition candidate in solarSystemCompositions)
         {
-            if (diceFloat <= solarSystemComposition2.Probability
-                && (solarSystemComposition == null || diceFloat > solarSystemComposition.Probability))
+            if (roll <= candidate.Probability
+                && (solarSystemComposition == null || roll > solarSystemComposition.Probability))
             {
-                solarSystemComposition = solarSystemComposition2;
+                solarSystemComposition = candidate;
             }
         }
 
@@ -304,8 +304,7 @@ public class Star : MonoBehaviour, IScrollHandler
 
             if (abandonnedSpaceShipInfo.SpaceShipType == SpaceShipType.Puce)
             {
-                TechnologyItem technologyItem;
-                technologyItem = new TechnologyItem();
+                TechnologyItem technologyItem = new TechnologyItem();
                 technologyItem.IndexSlot = 0;
                 technologyItem.Technology = Data.Instance.Technologies.Find(t => t.Type == TechnologyType.SpaceFolder);
                 abandonnedSpaceShipInfo.ListSlotItem.Add(technologyItem);
