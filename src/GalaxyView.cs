@@ -223,7 +223,7 @@ public class GalaxyView : MonoBehaviour
 		{
 			// y is negated so that galaxy y grows downward in the view. Every position is offset
 			// by _firstStarPosition.
-			Transform starFacingCamera = (Instantiate(RenderingReference.Instance.PrefabStar, new Vector3(x, -y, 0) - _firstStarPosition, Quaternion.identity) as Transform);
+			Transform starFacingCamera = Instantiate(RenderingReference.Instance.PrefabStar, new Vector3(x, -y, 0) - _firstStarPosition, Quaternion.identity);
 			Star newStar = starFacingCamera.GetComponent<Star>();
 			Stars.Add(newStar);
 			starFacingCamera.SetParent(View.Instance.GalaxyStars, false);
@@ -435,9 +435,9 @@ public class GalaxyView : MonoBehaviour
 		// ship itself moves.
 		if (!_isTravelling && GameplayManager.Instance.Player.TelescopeRange != 0)
 		{
-			Vector2 vector2 = _scrollingPositionEnd.ToVector2();
-			CanMoveInsideTelescope(ref vector2);
-			_scrollingPositionEnd = new Vector3(vector2.x, vector2.y, _scrollingPositionEnd.z);
+			Vector2 newPos = _scrollingPositionEnd.ToVector2();
+			CanMoveInsideTelescope(ref newPos);
+			_scrollingPositionEnd = new Vector3(newPos.x, newPos.y, _scrollingPositionEnd.z);
 		}
 	}
 		
@@ -747,7 +747,7 @@ public class GalaxyView : MonoBehaviour
 		// Example: a distance of 200 with spacing 40 gives dots 2 and 3.
 		for (int dot = 2; dot < distance / dotSpace - 1; dot++)
 		{
-			Transform currentDot = (Instantiate(RenderingReference.Instance.Dot, GameplayManager.Instance.Player.CurrentStar.transform.position + dot * dotSpace * directionToCurrentStar, Quaternion.identity) as Transform);
+			Transform currentDot = Instantiate(RenderingReference.Instance.Dot, GameplayManager.Instance.Player.CurrentStar.transform.position + dot * dotSpace * directionToCurrentStar, Quaternion.identity);
 			currentDot.SetParent(View.Instance.GalaxyDots);
 			Dot dotNext = currentDot.GetComponent<Dot>();
 			dotNext.Show(dot, _isTravelling);
@@ -871,10 +871,10 @@ public class GalaxyView : MonoBehaviour
 
 	/// <summary>
 	/// Pushes a camera position back so the view trapezium stays inside the telescope trapezium. It
-	/// moves deltaPosition in place and returns true only when no correction was needed. Without a
+	/// moves cameraPosition in place and returns true only when no correction was needed. Without a
 	/// working telescope it returns false and does not clamp at all.
 	/// </summary>
-	bool CanMoveInsideTelescope(ref Vector2 deltaPosition)
+	bool CanMoveInsideTelescope(ref Vector2 cameraPosition)
 	{
 		if (GameplayManager.Instance.Player.SpaceShip != null 
 			&& !GameplayManager.Instance.Player.SpaceShip.HasWorkingTechnology(TechnologyType.Telescope))
@@ -891,19 +891,19 @@ public class GalaxyView : MonoBehaviour
 		}
 
 		bool isCameraInsideBigTrapezium = true;
-		Vector2 d = -cameraStars.PointCenter + cameraStars.PointCenterZero + deltaPosition;
+		Vector2 viewOffset = -cameraStars.PointCenter + cameraStars.PointCenterZero + cameraPosition;
 		//traverse big trapezium for 4 point and find the point that is in little trapezium
 		for (int bigTrapeziumIndex = 0; bigTrapeziumIndex < 4; bigTrapeziumIndex++)
 		{
-			d = -cameraStars.PointCenter + cameraStars.PointCenterZero + deltaPosition;
+			viewOffset = -cameraStars.PointCenter + cameraStars.PointCenterZero + cameraPosition;
 			// A corner of the big trapezium that falls inside the little one is pushed out by its
 			// offset from the next corner of the little one.
-			bool pointInPolygon = MathOutThere.PointInPolygon(cameraStars.BigTrapezium[bigTrapeziumIndex] - d, cameraStars.LittleTrapezium);
+			bool pointInPolygon = MathOutThere.PointInPolygon(cameraStars.BigTrapezium[bigTrapeziumIndex] - viewOffset, cameraStars.LittleTrapezium);
 			if (pointInPolygon)
 			{
 				int nextIndex = (bigTrapeziumIndex + 1) % 4;
-				Vector2 deltaPoints = cameraStars.LittleTrapezium[nextIndex] + d - cameraStars.BigTrapezium[bigTrapeziumIndex];
-				deltaPosition -= deltaPoints;
+				Vector2 deltaPoints = cameraStars.LittleTrapezium[nextIndex] + viewOffset - cameraStars.BigTrapezium[bigTrapeziumIndex];
+				cameraPosition -= deltaPoints;
 				isCameraInsideBigTrapezium = false;
 			}
 		}
@@ -917,19 +917,19 @@ public class GalaxyView : MonoBehaviour
 		//traverse little trapezium for 4 point and find the point that is not in big trapezium
 		for (int littleTrapeziumIndex = 0; littleTrapeziumIndex < 4; littleTrapeziumIndex++)
 		{
-			d = -cameraStars.PointCenter + cameraStars.PointCenterZero + deltaPosition;
-			bool pointALittleInBigPolygon = MathOutThere.PointInPolygon(cameraStars.LinesLittleTrapezium[littleTrapeziumIndex].PointA + d, cameraStars.BigTrapezium);
-			bool pointBLittleInBigPolygon = MathOutThere.PointInPolygon(cameraStars.LinesLittleTrapezium[littleTrapeziumIndex].PointB + d, cameraStars.BigTrapezium);
+			viewOffset = -cameraStars.PointCenter + cameraStars.PointCenterZero + cameraPosition;
+			bool pointALittleInBigPolygon = MathOutThere.PointInPolygon(cameraStars.LinesLittleTrapezium[littleTrapeziumIndex].PointA + viewOffset, cameraStars.BigTrapezium);
+			bool pointBLittleInBigPolygon = MathOutThere.PointInPolygon(cameraStars.LinesLittleTrapezium[littleTrapeziumIndex].PointB + viewOffset, cameraStars.BigTrapezium);
 			// An edge of the little trapezium with both ends outside the big one is projected onto
 			// the matching big edge. Both edge lists must use the same corner order.
 			if (!pointALittleInBigPolygon && !pointBLittleInBigPolygon)
 			{
-				Line a = cameraStars.LinesLittleTrapezium[littleTrapeziumIndex].GetPerpendicularLine(cameraStars.LinesLittleTrapezium[littleTrapeziumIndex].PointA + d);
-				Vector2 intersection = a.Intersection(cameraStars.LinesBigTrapezium[littleTrapeziumIndex]);
-				Vector2 deltaPointAnIntersection = cameraStars.LinesLittleTrapezium[littleTrapeziumIndex].PointA + d - intersection;
+				Line perpendicular = cameraStars.LinesLittleTrapezium[littleTrapeziumIndex].GetPerpendicularLine(cameraStars.LinesLittleTrapezium[littleTrapeziumIndex].PointA + viewOffset);
+				Vector2 intersection = perpendicular.Intersection(cameraStars.LinesBigTrapezium[littleTrapeziumIndex]);
+				Vector2 deltaPointAnIntersection = cameraStars.LinesLittleTrapezium[littleTrapeziumIndex].PointA + viewOffset - intersection;
 				cameraStars.DrawSquare(intersection, Color.white, 30f);
 
-				deltaPosition -= deltaPointAnIntersection;
+				cameraPosition -= deltaPointAnIntersection;
 				isCameraInsideBigTrapezium = false;
 			}
 		}
