@@ -70,15 +70,15 @@ public class Gauge : MonoBehaviour
             // Achievement range is 1 to 5; a value of 0 does not unlock it.
             if (this._value >= 1 && this._value <= 5)
             {
-                if (this.SpaceShipResourceType == global::SpaceShipResourceType.Fuel)
+                if (this.SpaceShipResourceType == SpaceShipResourceType.Fuel)
                 {
                     AchievementManager.Instance.UnlockAchievement(AchievementType.FuelBelow5);
                 }
-                else if (this.SpaceShipResourceType == global::SpaceShipResourceType.Oxygen)
+                else if (this.SpaceShipResourceType == SpaceShipResourceType.Oxygen)
                 {
                     AchievementManager.Instance.UnlockAchievement(AchievementType.OxygenBelow5);
                 }
-                else if (this.SpaceShipResourceType == global::SpaceShipResourceType.Hull)
+                else if (this.SpaceShipResourceType == SpaceShipResourceType.Hull)
                 {
                     AchievementManager.Instance.UnlockAchievement(AchievementType.HullBelow5);
                 }

@@ -245,7 +245,7 @@ public class SpaceShip : MonoBehaviour
 		while (tons > 0 && emptySlot != null)
 		{
 			int added = Mathf.Min(tons, SlotCapacity);
-			Transform resourceItemTransform = Instantiate(RenderingReference.Instance.PrefabResourceItem, emptySlot.transform.position, Quaternion.identity) as Transform;
+			Transform resourceItemTransform = Instantiate(RenderingReference.Instance.PrefabResourceItem, emptySlot.transform.position, Quaternion.identity);
 			resourceItemTransform.SetParent(emptySlot.transform);
 			resourceItemTransform.localScale = Vector3.one;
 			resourceItemTransform.GetComponent<ResourceItem>().Init(emptySlot, resourceType, added);
