@@ -64,14 +64,14 @@ public class CameraStars : MonoBehaviour
 			LittleTrapezium.Add(OnGalaxyPlane(position, ray) - PointCenterZero);
 		}
 
-		List<Vector2> b = BigTrapezium;
-		List<Vector2> l = LittleTrapezium;
-		LinesBigTrapezium = new List<Line> { new Line(b[3], b[0]), new Line(b[0], b[1]), new Line(b[1], b[2]), new Line(b[2], b[3]) };
+		List<Vector2> big = BigTrapezium;
+		List<Vector2> little = LittleTrapezium;
+		LinesBigTrapezium = new List<Line> { new Line(big[3], big[0]), new Line(big[0], big[1]), new Line(big[1], big[2]), new Line(big[2], big[3]) };
 		// The left and right sides start at their corner farther out (on the wider, far side), the
 		// one GalaxyView pushes back onto the telescope side.
-		Line left = l[0].x <= l[1].x ? new Line(l[0], l[1]) : new Line(l[1], l[0]);
-		Line right = l[3].x >= l[2].x ? new Line(l[3], l[2]) : new Line(l[2], l[3]);
-		LinesLittleTrapezium = new List<Line> { left, new Line(l[1], l[2]), right, new Line(l[3], l[0]) };
+		Line left = little[0].x <= little[1].x ? new Line(little[0], little[1]) : new Line(little[1], little[0]);
+		Line right = little[3].x >= little[2].x ? new Line(little[3], little[2]) : new Line(little[2], little[3]);
+		LinesLittleTrapezium = new List<Line> { left, new Line(little[1], little[2]), right, new Line(little[3], little[0]) };
 	}
 
 	/// <summary>

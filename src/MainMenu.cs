@@ -49,7 +49,7 @@ public class MainMenu : MonoBehaviour
     /// Build scene index used by the delayed LoadLevel; 2 for a new game, 4 for continue or quick
     /// game.
     /// </summary>
-    int _levelToLad;
+    int _levelToLoad;
     //--------------------------------------------------------
 
     public void OnEnable()
@@ -223,7 +223,7 @@ public class MainMenu : MonoBehaviour
 	public void ContinueGame()
 	{
         GameplayManager.Instance.Player.IsLoadingGame = true;
-        _levelToLad = 4;
+        _levelToLoad = 4;
         Invoke("LoadLevel", 0.1f);
     }
 
@@ -253,7 +253,7 @@ public class MainMenu : MonoBehaviour
         PopupManager.Instance.Popups.Clear();
         GameplayManager.Instance.Player.IsLoadingGame = false;
         // New game goes through scene 2 while quick game jumps to scene 4.
-        _levelToLad = 2;
+        _levelToLoad = 2;
         Invoke("LoadLevel", 0.1f);
     }
 
@@ -279,7 +279,7 @@ public class MainMenu : MonoBehaviour
     void QuickGameImmediate()
     {
         GameplayManager.Instance.Player.IsLoadingGame = false;
-        _levelToLad = 4;
+        _levelToLoad = 4;
 
         PopupManager.Instance.Popups.Clear();
         Invoke("LoadLevel", 0.1f);
@@ -289,7 +289,7 @@ public class MainMenu : MonoBehaviour
 
     void LoadLevel()
     {
-        Application.LoadLevel(_levelToLad);
+        Application.LoadLevel(_levelToLoad);
     }
 
     //--------------------------------------------------
