@@ -185,26 +185,26 @@ public class GameplayManager : MonoBehaviour
     /// not fit above 100. For example, at 90 with +25 the gauge rises by 10 and 15 is returned.
     /// Going below 0 drains the gauge to 0 and flags game over.
     /// </summary>
-    private int ChangeGaugeValue(Transform parent, int totalValue, int unitValue, Gauge gauge, bool canLeadToGameOver, ref int PlayerValue)
+    private int ChangeGaugeValue(Transform parent, int totalValue, int unitValue, Gauge gauge, bool canLeadToGameOver, ref int playerValue)
     {
         int emptyValue = 0;
         bool isGameOver = false;
 
         // Check if the value exceed limits
-        if (PlayerValue + totalValue < 0)
+        if (playerValue + totalValue < 0)
         {
-            totalValue = -PlayerValue;
+            totalValue = -playerValue;
             isGameOver = true;
         }
-        else if (PlayerValue + totalValue > 100)
+        else if (playerValue + totalValue > 100)
         {
-            emptyValue = PlayerValue + totalValue - 100;
-            totalValue = 100 - PlayerValue;
+            emptyValue = playerValue + totalValue - 100;
+            totalValue = 100 - playerValue;
         }
-        // The gauge animates from the old value before PlayerValue is updated, so this must come
+        // The gauge animates from the old value before playerValue is updated, so this must come
         // first.
-        gauge.SetValue(PlayerValue, PlayerValue + totalValue);
-        PlayerValue += totalValue;
+        gauge.SetValue(playerValue, playerValue + totalValue);
+        playerValue += totalValue;
 
         // unitValue is the size of each floating text. totalValue -30 with unitValue 10 shows
         // three "-10" texts. A unit larger than the total is reduced to the size of the total.
@@ -302,10 +302,10 @@ public class GameplayManager : MonoBehaviour
 	{
 		SpatialObjectInfo spatialObjectInfo = Instance.Player.SelectedSpatialObjectInfo;
 
-        IHasResources ihasResources = (IHasResources)Instance.Player.SelectedSpatialObjectInfo;
+        IHasResources hasResources = (IHasResources)Instance.Player.SelectedSpatialObjectInfo;
 		Instance.ListResourceFound = new List<ResourceQuantity>();
 
-		foreach (ResourceQuantity resourceQuantity in ihasResources.ListResourceQuantity)
+		foreach (ResourceQuantity resourceQuantity in hasResources.ListResourceQuantity)
 		{
 			Resource resource = Data.Instance.Resources.Find(r => r.Type == resourceQuantity.ResourceType);
 			bool found = true;
@@ -342,9 +342,9 @@ public class GameplayManager : MonoBehaviour
 
         // Draw the outcome of the research
 
-	    int level1 = 60; //% of the level
-	    int levelDestroy1 = 40;
-	    int levelExtraordinary1 = 70;
+	    int levelBreak = 60; //% of the level
+	    int levelDestroy = 40;
+	    int levelExtraordinary = 70;
 	    TechnologyItem technologyToBreak = null;
 	
 	    string keyDestroyed = string.Empty;
@@ -388,7 +388,7 @@ public class GameplayManager : MonoBehaviour
 	    // applies. The chance is level squared minus a threshold. At level 8: 4% break, then 24%
 	    // destroy, otherwise no bonus, since 64 - 70 is negative. Below level sqrt(60) (about
 	    // 7.75) nothing can break.
-	    if (Dice.Range(0f, 100f) < level*level - level1)
+	    if (Dice.Range(0f, 100f) < level*level - levelBreak)
 	    {
 	        Action action =()=> 
                 {
@@ -407,7 +407,7 @@ public class GameplayManager : MonoBehaviour
             }
             View.Instance.ShowPopup(keyBroken, action);
 	    }
-	    else if (Dice.Range(0f, 100f) < level*level - levelDestroy1)
+	    else if (Dice.Range(0f, 100f) < level*level - levelDestroy)
 	    {
 		    View.Instance.ShowPopup(keyDestroyed,() =>
                 {
@@ -416,7 +416,7 @@ public class GameplayManager : MonoBehaviour
 			        AdventureView.Instance.ShowResultValues(listResult, () => { });
 			    });
 	    }
-	    else if (Dice.Range(0f, 100f) < level*level - levelExtraordinary1)
+	    else if (Dice.Range(0f, 100f) < level*level - levelExtraordinary)
 	    {
 		    if (spatialObjectInfo.Type == SpatialObjectType.GasPlanet || spatialObjectInfo.Type == SpatialObjectType.Star)
             {
@@ -690,21 +690,21 @@ public class GameplayManager : MonoBehaviour
 			ldi.RefreshLanguage();
 		}
 		
-		Font f = RenderingReference.Instance.NormalFont;
+		Font font = RenderingReference.Instance.NormalFont;
 		
 		// Russian text needs its own font. Every other language uses the normal font.
 		if (Instance.Parameters.Language == Language.ru)
 		{
-			f = RenderingReference.Instance.RussianFont;
+			font = RenderingReference.Instance.RussianFont;
 		}
 		
 		UnityEngine.UI.Text[] texts = Resources.FindObjectsOfTypeAll<UnityEngine.UI.Text>();
 		
 		foreach (var text in texts)
 		{
-			if (text.font.name != f.name)
+			if (text.font.name != font.name)
 			{
-				text.font = f;
+				text.font = font;
 			}		
 		}
 		
@@ -716,7 +716,7 @@ public class GameplayManager : MonoBehaviour
 
     public bool IsMobile()
     {
-        return UnityEngine.Application.isMobilePlatform || (DebugMode.Instance != null && DebugMode.Instance.IsMobileMode);
+        return Application.isMobilePlatform || (DebugMode.Instance != null && DebugMode.Instance.IsMobileMode);
 
     }
 }
