@@ -88,13 +88,13 @@ public class SoundReference : MonoBehaviour
         // s into a 0.2 s fade gives half volume.
         if (_startFadeOut > 0)
         {
-            float d = (Time.time - _startFadeOut) / DurationFadeOutFX;
+            float fadeProgress = (Time.time - _startFadeOut) / DurationFadeOutFX;
 
-            AudioSource.volume = GameplayManager.Instance.Parameters.SoundVolume * (1 - d);
+            AudioSource.volume = GameplayManager.Instance.Parameters.SoundVolume * (1 - fadeProgress);
 
             // Once the fade completes, the clip is stopped and the volume restored so the next
             // effect starts at full SoundVolume.
-            if (d >= 1)
+            if (fadeProgress >= 1)
             {
                 AudioSource.Stop();
                 AudioSource.volume = GameplayManager.Instance.Parameters.SoundVolume;

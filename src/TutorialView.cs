@@ -308,7 +308,6 @@ public class TutorialView : MonoBehaviour
             results.Add(new Result("learn", "cosmicFolder"));
             AdventureView.Instance.ShowResultValues(results, delegate
             {
-                ;
             });
             Steps[27].Target = View.Instance.PopupTechnology.ui.TechnologyBar[5].ui.ResourceQuantities[1].transform;
             Steps[34].Target = View.Instance.PopupTechnology.ui.TechnologyBar[5].ui.BuildButton.transform;

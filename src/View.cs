@@ -147,8 +147,7 @@ public class View : MonoBehaviour
 
         // The fade image is shown at start so the scene is covered while the save loads.
         FadeToBlack.gameObject.SetActive(true);
-        var image = FadeToBlack.GetComponent<Image>();
-        image.enabled = true;
+        FadeToBlack.GetComponent<Image>().enabled = true;
 
         PopupAdventure.gameObject.SetActive(false);
         LandView.gameObject.SetActive(false);
@@ -204,14 +203,14 @@ public class View : MonoBehaviour
     /// </summary>
     public ViewConfiguration InstantiateView(ViewConfiguration view, bool changeView = true)
     {
-        ViewConfiguration v = (ViewConfiguration) Instantiate(view);
-        v.transform.SetParent(Endings, false);
+        ViewConfiguration newView = Instantiate(view);
+        newView.transform.SetParent(Endings, false);
 
         if (changeView)
         {
-            v.ChangeView();
+            newView.ChangeView();
         }
 
-        return v;
+        return newView;
     }
 }
