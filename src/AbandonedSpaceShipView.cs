@@ -40,9 +40,9 @@ public class AbandonedSpaceShipView : MonoBehaviour {
 		// Synergy markers in the player's cargo are dropped before the cargo is copied away, so
 		// they never reach the derelict's saved slot list.
 		for (int i = 0; i < _playerSpaceShip.ui.Cargo.transform.childCount; i++) {
-			Transform f = _playerSpaceShip.ui.Cargo.transform.GetChild(i);
-			if(f.tag == "Synergy"){
-				Destroy(f.gameObject);
+			Transform child = _playerSpaceShip.ui.Cargo.transform.GetChild(i);
+			if(child.tag == "Synergy"){
+				Destroy(child.gameObject);
 			}
 		}
 
@@ -262,10 +262,9 @@ public class AbandonedSpaceShipView : MonoBehaviour {
 		cargo.anchorMax = Vector2.one;
 		cargo.anchorMin = Vector2.one;
 
-		RectTransform cargoRectTransform = cargo;
 		// With top-right anchors, the cargo is moved left by its scaled width. For example, a
 		// width of 400 gives x = -260, and it is raised 25 units.
-		cargoRectTransform.localPosition = -new Vector3(cargo.sizeDelta.x * 0.65f, -25, 0);
+		cargo.localPosition = -new Vector3(cargo.sizeDelta.x * 0.65f, -25, 0);
 		cargo.localScale = new Vector3(0.65f, 0.65f, 1f);
 
 		foreach(SlotItem slotItem in abandonnedSpaceShip.ListSlotItem){
@@ -288,7 +287,7 @@ public class AbandonedSpaceShipView : MonoBehaviour {
 				TechnologyItem technology = technologyItemTransform.GetComponent<TechnologyItem>();
 				technologyItemTransform.SetParent(emptySlot.transform);
 				technology.Init(technologyItem.Technology, emptySlot);
-				if(((TechnologyItem) slotItem).IsWorking){
+				if(technologyItem.IsWorking){
 					technology.SetWorking();
 				}
 				else{

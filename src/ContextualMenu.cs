@@ -92,8 +92,8 @@ public class ContextualMenu : MonoBehaviour
         // A split needs more than one ton and a free slot in the same ship.
         if (resourceItem.Tons > 1 && resourceItem.ParentSlot.SpaceShip != null)
         {
-            EmptySlot emptySlotSameResource = resourceItem.ParentSlot.SpaceShip.GetEmptySlot();
-            if (emptySlotSameResource != null)
+            EmptySlot emptySlot = resourceItem.ParentSlot.SpaceShip.GetEmptySlot();
+            if (emptySlot != null)
             {
                 canSplit = true;
             }
@@ -147,7 +147,7 @@ public class ContextualMenu : MonoBehaviour
             }
 
             // Si le vaisseau a de l'oméga dans sa soute
-            if (_technologyItem.ParentSlot.SpaceShip.HasResourceQuantity(Assets.Code.Model.ResourceType.Omega, 1))
+            if (_technologyItem.ParentSlot.SpaceShip.HasResourceQuantity(ResourceType.Omega, 1))
             {
                 uiTechnology.RepairOmegaButton.gameObject.SetActive(true);
                 // Size is refreshed after activation so the fitter measures the visible button.

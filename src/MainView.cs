@@ -198,8 +198,7 @@ public class MainView : MonoBehaviour
             eventTrigger.enabled = enabled;
         else
         {
-            Button button2 = button.GetComponent<Button>();
-            button2.enabled = enabled;
+            button.GetComponent<Button>().enabled = enabled;
         }
     }
 

@@ -237,10 +237,10 @@ public class SpaceShipView : MonoBehaviour
 
         if (emptySlot != null)
         {
-            Transform transform = Instantiate(RenderingReference.Instance.PrefabResourceItem, emptySlot.transform.position, Quaternion.identity) as Transform;
-            ResourceItem resourceItem = transform.GetComponent<ResourceItem>(); 
-            transform.SetParent(emptySlot.transform);
-            transform.localScale = Vector3.one;
+            Transform resourceItemTransform = Instantiate(RenderingReference.Instance.PrefabResourceItem, emptySlot.transform.position, Quaternion.identity) as Transform;
+            ResourceItem resourceItem = resourceItemTransform.GetComponent<ResourceItem>(); 
+            resourceItemTransform.SetParent(emptySlot.transform);
+            resourceItemTransform.localScale = Vector3.one;
             // The new item takes the popup's right part and the original keeps the left part.
             // Splitting 10 as 4|6, for example, leaves 4 in place and puts 6 in the empty slot.
             resourceItem.Init(emptySlot, GameplayManager.Instance.SelectedResourceItem.Resource.Type, ui.PopupSplit.RightPart);
@@ -313,8 +313,8 @@ public class SpaceShipView : MonoBehaviour
     {
         for (int i = 0; i < View.Instance.SpaceShipModelsView.childCount; i++)
         {
-            Transform transform = View.Instance.SpaceShipModelsView.GetChild(i);
-            SpaceShip spaceShip = transform.GetComponent<SpaceShip>();
+            Transform spaceShipTransform = View.Instance.SpaceShipModelsView.GetChild(i);
+            SpaceShip spaceShip = spaceShipTransform.GetComponent<SpaceShip>();
 
             if (spaceShip.Type == spaceShipType)
             {
