@@ -36,7 +36,7 @@ public class SteamManager : MonoBehaviour
         Debug.LogWarning(pchDebugText);
     }
 
-    private Steamworks.CallResult<LeaderboardFindResult_t> LeaderboardFindResult;
+    private CallResult<LeaderboardFindResult_t> LeaderboardFindResult;
     private SteamLeaderboard_t _currentLeaderboard;
 
     /// <summary>
@@ -153,17 +153,17 @@ public class SteamManager : MonoBehaviour
     /// </summary>
     public void UploadLeaderBoardScore(int score)
     {
-        var hSteamAPICall = SteamUserStats.UploadLeaderboardScore(_currentLeaderboard, ELeaderboardUploadScoreMethod.k_ELeaderboardUploadScoreMethodKeepBest, 
+        SteamUserStats.UploadLeaderboardScore(_currentLeaderboard, ELeaderboardUploadScoreMethod.k_ELeaderboardUploadScoreMethodKeepBest, 
              score, null, 0);
     }
 
 
-    bool found = false;
+    bool _leaderboardRequested = false;
     public void FindLeaderboard()
     {
         // Set before the request is sent, so Update makes only one request even if the result
         // never arrives.
-        found = true;
+        _leaderboardRequested = true;
         SteamAPICall_t hSteamAPICall = SteamUserStats.FindLeaderboard("Best astronauts");
         LeaderboardFindResult.Set(hSteamAPICall);
     }
@@ -175,7 +175,7 @@ public class SteamManager : MonoBehaviour
             return;
         }
 
-        if (!found)
+        if (!_leaderboardRequested)
         {
             FindLeaderboard();
         }
