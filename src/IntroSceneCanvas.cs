@@ -10,7 +10,7 @@ public class IntroSceneCanvas : MonoBehaviour
 
 	//-----------------------------------------------------------------
 		
-	[System.Serializable]
+	[Serializable]
 	public class UI
 	{
 		public Transform ToolTip;
@@ -86,9 +86,8 @@ public class IntroSceneCanvas : MonoBehaviour
 		string path = string.Format ("Text/{0}", "intro");
 		// Throws if the asset is missing, because the cast result is read without a null check.
 		TextAsset json = (TextAsset)Resources.Load(path);
-		string content = json.text;
 
-		_node = SimpleJSON.JSON.Parse (content);
+		_node = SimpleJSON.JSON.Parse (json.text);
 		
 	}
 
@@ -104,8 +103,7 @@ public class IntroSceneCanvas : MonoBehaviour
 	public void ReadNextMessage()
 	{
 		// Each entry needs a "text" object keyed by the Language enum name, such as "fr" or "en".
-		string message = _node [_currentMessage] ["text"] [GameplayManager.Instance.Parameters.Language.ToString ()].Value;
-		ui.Text.text = message;
+		ui.Text.text = _node [_currentMessage] ["text"] [GameplayManager.Instance.Parameters.Language.ToString ()].Value;
 
 		_currentMessage++;
 

@@ -20,7 +20,7 @@ public class OrbitalViewRocky : MonoBehaviour
         public Animator PlanetAnimator;
     }
 
-    public OrbitalViewRocky.UI ui;
+    public UI ui;
 
     public void Land()
     {

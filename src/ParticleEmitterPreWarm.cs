@@ -81,12 +81,12 @@ public class ParticleEmitterPreWarm : MonoBehaviour {
         
     }
 
-    void Emit(int rate)
+    void Emit(int count)
     {
         
         // Emitter size follows the current star's size.
         float lEmitterSize = GameplayManager.Instance.Player.CurrentStar.StarSize * EmitterSize;
-        for(int i =0; i < rate; i++)
+        for(int i =0; i < count; i++)
         {
             if (ParticleType == ParticleType.PixelTexture)
             {
