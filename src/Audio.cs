@@ -42,12 +42,12 @@ public class Audio : MonoBehaviour
 			return;
 		}
 
-		float d = _durationFade > 0 ? (Time.time - _startFade) / _durationFade : 1f;
-		d = Mathf.Clamp(d, 0f, 1f);
-		CurrentAudioSource.volume = GameplayManager.Instance.Parameters.MusicVolume * d;
-		_previousAudioSource.volume = _previousVolume * (1 - d);
+		float progress = _durationFade > 0 ? (Time.time - _startFade) / _durationFade : 1f;
+		progress = Mathf.Clamp(progress, 0f, 1f);
+		CurrentAudioSource.volume = GameplayManager.Instance.Parameters.MusicVolume * progress;
+		_previousAudioSource.volume = _previousVolume * (1 - progress);
 
-		if (d >= 1)
+		if (progress >= 1)
 		{
 			_previousAudioSource.Stop();
 			_startFade = float.MinValue;

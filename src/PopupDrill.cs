@@ -51,17 +51,17 @@ public class PopupDrill : Popup
         {
             this.ui.Description.text = string.Format(LanguageDictionary.Instance.GetInterfaceDesc("mineFuel"), (int) value);
             this.ui.FuelText.text = ((int)value).ToString();
-            Color c = RenderingReference.Instance.ColorNoProblem;
+            Color color = RenderingReference.Instance.ColorNoProblem;
             // Colour bands: up to 4 means no problem, 5 to 7 is a warning, 8 or more is a problem.
             if (value > 7)
             {
-                c = RenderingReference.Instance.ColorProblem;
+                color = RenderingReference.Instance.ColorProblem;
             }
             else if (value > 4)
             {
-                c = RenderingReference.Instance.ColorWarning;
+                color = RenderingReference.Instance.ColorWarning;
             }
-            this.ui.SlideBar.color = c;
+            this.ui.SlideBar.color = color;
         }
     }
 }
