@@ -3,7 +3,7 @@ using System;
 
 //---------------------------------------------------------------
 
-[System.Serializable]
+[Serializable]
 public class Parameters : ScriptableObject
 {
     //----------------------------------------------

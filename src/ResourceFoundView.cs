@@ -35,7 +35,7 @@ public class ResourceFoundView : MonoBehaviour
 		for (int i = 0; i < listResourceFound.Count && i < ui.ListEmptySlot.Count; i++)
 		{
 			EmptySlot emptySlot = ui.ListEmptySlot[i];
-			Transform resourceItemTransform = Instantiate(RenderingReference.Instance.PrefabResourceItem, emptySlot.transform.position, Quaternion.identity) as Transform;
+			Transform resourceItemTransform = Instantiate(RenderingReference.Instance.PrefabResourceItem, emptySlot.transform.position, Quaternion.identity);
 			resourceItemTransform.SetParent(emptySlot.transform);
 			resourceItemTransform.localScale = Vector3.one;
 			resourceItemTransform.GetComponent<ResourceItem>().Init(emptySlot, listResourceFound[i].ResourceType, listResourceFound[i].Tons);

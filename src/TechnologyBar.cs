@@ -65,7 +65,7 @@ public class TechnologyBar : MonoBehaviour
 			spaceShip.LoseResource(resourceCost.ResourceType, resourceCost.Quantity);
 		}
 
-		Transform technologyItemTransform = Instantiate(RenderingReference.Instance.PrefabTechnologyItem, emptySlot.transform.position, Quaternion.identity) as Transform;
+		Transform technologyItemTransform = Instantiate(RenderingReference.Instance.PrefabTechnologyItem, emptySlot.transform.position, Quaternion.identity);
 		technologyItemTransform.SetParent(emptySlot.transform);
 		technologyItemTransform.localScale = Vector3.one;
 		TechnologyItem technologyItem = technologyItemTransform.GetComponent<TechnologyItem>();
