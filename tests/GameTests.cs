@@ -167,7 +167,7 @@ public class GameTests
 		Host.Run(0.2f);
 		Assert.False(MainView.Instance.ui.PausePanel.IsVisible);
 
-		// A cancelled give-up leaves the game playable: the next arrival opens its adventure (issue 10 item 1).
+		// A cancelled give-up leaves the game playable: the next arrival opens its adventure.
 		Host.Press(KeyCode.Escape);
 		Host.Run(0.2f);
 		Game.Click(Pause + "GiveUp");
@@ -213,7 +213,7 @@ public class GameTests
 	public void J25_ClampedChangesShowTheirFloatingValue()
 	{
 		NewGame();
-		// A loss clamped at 0 shows what was lost (issue 10 item 4), as a clamped gain does.
+		// A loss clamped at 0 shows what was lost, as a clamped gain does.
 		P.Fuel = 20;
 		Gm.ChangeFuel(-30);
 		Assert.Equal(new[] { "-20" }, Floating(View.Instance.GaugeFuelTextValues));
