@@ -122,7 +122,7 @@ public static class Scene5Data
 	};
 
 	// Two resources per maintenance slot (fuel, oxygen, hull), as SpaceShipView shows them.
-	static readonly (ResourceType, SpaceShipResourceType)[] Maintenance =
+	static readonly (ResourceType Resource, SpaceShipResourceType Maintenance)[] Maintenance =
 	{
 		(ResourceType.Hydrogen, SpaceShipResourceType.Fuel), (ResourceType.Helium, SpaceShipResourceType.Fuel),
 		(ResourceType.Oxygen, SpaceShipResourceType.Oxygen), (ResourceType.Water, SpaceShipResourceType.Oxygen),
@@ -260,26 +260,26 @@ public static class Scene5Data
 			RenderingPlanet3D = renderings[r.Type]
 		}).ToList();
 
-		data.Technologies = Technologies.Select(x =>
+		data.Technologies = Technologies.Select(technology =>
 		{
-			string name = x.Type.ToString();
-			string[] costs = x.Costs.Split('|');
+			string name = technology.Type.ToString();
+			string[] costs = technology.Costs.Split('|');
 			return new Technology
 			{
-				Type = x.Type,
-				abbreviation = x.Type == TechnologyType.SpaceFolder ? "cosmicFolder" : char.ToLower(name[0]) + name.Substring(1),
-				ProbaAbandonedSpaceShip = x.Proba,
+				Type = technology.Type,
+				abbreviation = technology.Type == TechnologyType.SpaceFolder ? "cosmicFolder" : char.ToLower(name[0]) + name.Substring(1),
+				ProbaAbandonedSpaceShip = technology.Proba,
 				ToBuild = Costs(costs[0]), ToRepair = Costs(costs[1]), ToScavenge = Costs(costs[2])
 			};
 		}).ToList();
 
 		data.Words = Children<Word, string>(t, "Words", Words, w => w, (w, human) => w.Human = human);
 		data.AlienRaces = Children<AlienRace, int>(t, "AlienRaces", Enumerable.Range(0, 3), i => "Race" + i, (r, i) => r.Portrait = Asset<Sprite>("Race" + i));
-		data.Nebulas = new[] { (1, 6, 400f, 100f, 300f, 600f), (2, 8, 300f, 150f, 200f, 500f) }.Select(n => new NebularLayer
+		data.Nebulas = new (int LayerID, int CountInLayer, float SpaceBetweenNebula, float Dispersion, float SizeMin, float SizeMax)[] { (1, 6, 400f, 100f, 300f, 600f), (2, 8, 300f, 150f, 200f, 500f) }.Select(n => new NebularLayer
 		{
-			LayerID = n.Item1, CountInLayer = n.Item2, SpaceBetweenNebula = n.Item3, Dispersion = n.Item4, SizeMin = n.Item5, SizeMax = n.Item6,
-			Textures = Enumerable.Range(0, 3).Select(i => (Texture)Asset<Texture>("Nebula" + n.Item1 + i)).ToList(),
-			Color = new Gradient(), Material = Asset<Material>("Nebula" + n.Item1)
+			LayerID = n.LayerID, CountInLayer = n.CountInLayer, SpaceBetweenNebula = n.SpaceBetweenNebula, Dispersion = n.Dispersion, SizeMin = n.SizeMin, SizeMax = n.SizeMax,
+			Textures = Enumerable.Range(0, 3).Select(i => Asset<Texture>("Nebula" + n.LayerID + i)).ToList(),
+			Color = new Gradient(), Material = Asset<Material>("Nebula" + n.LayerID)
 		}).ToList();
 		data.Achievements = Children<Achievement, AchievementType>(t, "Achievements", Enum.GetValues<AchievementType>(), a => a.ToString(), (a, type) =>
 		{
@@ -314,7 +314,7 @@ public static class Scene5Data
 		ship.Resistance = s.Resistance;
 		ship.CountBrokenSlotMin = s.BrokenMin;
 		ship.CountBrokenSlotMax = s.BrokenMax;
-		ship.ListResourceMaintenance = Maintenance.Select(m => new ResourceMaintenance { Resource = m.Item1, Maintenance = m.Item2 }).ToList();
+		ship.ListResourceMaintenance = Maintenance.Select(m => new ResourceMaintenance { Resource = m.Resource, Maintenance = m.Maintenance }).ToList();
 		if (s.Type == SpaceShipType.Nomad)
 		{
 			ship.InitialTechnologies = NomadTechnologies.ToList();
