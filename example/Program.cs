@@ -18,7 +18,7 @@ public static class Program
 
 	static readonly string[] Arrows = { "LeftArrow", "RightArrow", "DownArrow", "UpArrow" };
 
-	static int _records, _errors;
+	static int _printedRecords, _printedErrors;
 
 	public static void Main()
 	{
@@ -248,21 +248,21 @@ public static class Program
 		{
 			Console.WriteLine("  buttons: " + string.Join(", ", buttons));
 		}
-		if (_records > Host.Records.Count)
+		if (_printedRecords > Host.Records.Count)
 		{
-			_records = 0;
+			_printedRecords = 0;
 		}
-		for (; _records < Host.Records.Count; _records++)
+		for (; _printedRecords < Host.Records.Count; _printedRecords++)
 		{
-			Console.WriteLine("  * " + Host.Records[_records]);
+			Console.WriteLine("  * " + Host.Records[_printedRecords]);
 		}
-		if (_errors > Host.Errors.Count)
+		if (_printedErrors > Host.Errors.Count)
 		{
-			_errors = 0;
+			_printedErrors = 0;
 		}
-		for (; _errors < Host.Errors.Count; _errors++)
+		for (; _printedErrors < Host.Errors.Count; _printedErrors++)
 		{
-			Console.WriteLine("  ! " + Host.Errors[_errors]);
+			Console.WriteLine("  ! " + Host.Errors[_printedErrors]);
 		}
 	}
 

@@ -143,16 +143,16 @@ public static class Scenes
 		Transform canvas = Child<Canvas>(null, "Canvas").transform;
 		ui.BuildNumber = Label(canvas, "Version");
 
-		Transform m = Obj("Menu", canvas).transform;
-		Button(m, "NewGame", "newGame", menu.NewGame);
-		Button(m, "QuickGame", "quickGame", menu.QuickGame);
-		ui.ContinueButtonPC = Button(m, "Continue", "continue", menu.ContinueGame);
-		Button(m, "Options", "options", menu.ShowOptionsPanelPC);
-		Button(m, "Languages", "languages", menu.ShowLanguagesPanel);
-		Button(m, "Credits", "credits", menu.ShowCredits);
-		Button quit = Button(m, "Quit", "quit", menu.QuitGame);
-		Button(m, "Facebook", "Facebook", menu.ShowFacebook);
-		Button(m, "Twitter", "Twitter", menu.ShowTwitter);
+		Transform menuButtons = Obj("Menu", canvas).transform;
+		Button(menuButtons, "NewGame", "newGame", menu.NewGame);
+		Button(menuButtons, "QuickGame", "quickGame", menu.QuickGame);
+		ui.ContinueButtonPC = Button(menuButtons, "Continue", "continue", menu.ContinueGame);
+		Button(menuButtons, "Options", "options", menu.ShowOptionsPanelPC);
+		Button(menuButtons, "Languages", "languages", menu.ShowLanguagesPanel);
+		Button(menuButtons, "Credits", "credits", menu.ShowCredits);
+		Button quit = Button(menuButtons, "Quit", "quit", menu.QuitGame);
+		Button(menuButtons, "Facebook", "Facebook", menu.ShowFacebook);
+		Button(menuButtons, "Twitter", "Twitter", menu.ShowTwitter);
 		ExcludeOnMobile exclude = canvas.gameObject.AddComponent<ExcludeOnMobile>();
 		exclude.BehavoursToExclude = new MonoBehaviour[0];
 		exclude.GameObjectsToExclude = new[] { quit.gameObject };
