@@ -138,13 +138,13 @@ public class GalaxyTests
 	{
 		NewGame();
 		const string Input = "CanvasStars/Galaxy/GalaxyInput";
-		GalaxyView g = GalaxyView.Instance;
+		GalaxyView galaxy = GalaxyView.Instance;
 		CameraStars cs = CameraStars.Instance;
 		// Zoomed out, the view fills the telescope area; a wheel step zooms in to the nearest.
 		float z = Cam.z;
 		Program.Scroll(Input, 1);
 		Host.Run(85);
-		Assert.InRange(Cam.z, g.CameraZoomIn - 2, g.CameraZoomIn);
+		Assert.InRange(Cam.z, galaxy.CameraZoomIn - 2, galaxy.CameraZoomIn);
 
 		float edge = P.TelescopeRange + cs.Marge;
 		Vector3 start = Cam;
@@ -158,20 +158,20 @@ public class GalaxyTests
 		// An arrow held a second: its axis rises to 1 in a third of a second and falls back as long once let go.
 		Vector3 before = Cam;
 		Program.Key("LeftArrow");
-		Assert.Equal(before.x - 60 * g.SpeedScrollingWithKeyboard, Cam.x, 1);
+		Assert.Equal(before.x - 60 * galaxy.SpeedScrollingWithKeyboard, Cam.x, 1);
 		// Held against the left side, the view's nearer left corner stays in the area.
 		float near = cs.LittleTrapezium.Where(c => c.x < 0).Max(c => c.x);
 		for (int i = 0; i < 5; i++)
 		{
 			Program.Key("LeftArrow");
-			Assert.True(Cam.x + near >= -edge - g.SpeedScrollingWithKeyboard);
+			Assert.True(Cam.x + near >= -edge - galaxy.SpeedScrollingWithKeyboard);
 		}
 
 		// Zooming out stops where the view still fits the telescope area, then goes no farther.
 		Program.Scroll(Input, -10);
 		Host.Run(85);
 		float zoomedOut = Cam.z;
-		Assert.InRange(zoomedOut, z, g.CameraZoomIn - 100);
+		Assert.InRange(zoomedOut, z, galaxy.CameraZoomIn - 100);
 		Program.Scroll(Input, -10);
 		Host.Run(10);
 		Assert.InRange(Cam.z, zoomedOut - 1, zoomedOut + 1);

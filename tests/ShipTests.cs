@@ -9,7 +9,7 @@ using Xunit;
 /// <summary>J20-J22: the derelict, the cargo and its maintenance, building technologies; then the ship's rules.</summary>
 public class ShipTests
 {
-	const string Slot = "Canvas/SpaceShipView/Models/SpaceShipNomad(Clone)/Cargo/Slot", M = "CanvasModal/ModalPanelPopup/";
+	const string Slot = "Canvas/SpaceShipView/Models/SpaceShipNomad(Clone)/Cargo/Slot", Modal = "CanvasModal/ModalPanelPopup/";
 	static GameplayManager Gm { get { return GameplayManager.Instance; } }
 	static SpaceShip Ship { get { return Gm.Player.SpaceShip; } }
 
@@ -76,7 +76,7 @@ public class ShipTests
 		Game.Click("Canvas/AbandonedSpaceShipView/PanelButtons/ShowCargo");
 		Assert.False(Active("Canvas/AbandonedSpaceShipView/PanelButtons"));
 		Game.Click("Canvas/AbandonedSpaceShipView/PanelCargoButtons/TakeAll");
-		Game.Click(M + "PopupConfirm/Ok");
+		Game.Click(Modal + "PopupConfirm/Ok");
 		Assert.Equal(30, Tons(Ship, ResourceType.Iron));
 		Assert.Equal(0, Tons(other, ResourceType.Iron));
 		Assert.Equal(20, Tons(other, ResourceType.Water));
@@ -92,7 +92,7 @@ public class ShipTests
 		Game.Click("Canvas/SolarSystemView/PanelOrbit/Orbit", 1);
 		Gm.Player.Fuel = 40;
 		Game.Click("Canvas/AbandonedSpaceShipView/PanelButtons/Board");
-		Game.Click(M + "PopupBoard/Ok", 1);
+		Game.Click(Modal + "PopupBoard/Ok", 1);
 		Assert.Equal(SpaceShipType.Cube, Ship.Type);
 		Assert.Equal(10, Gm.Player.Fuel);
 		Assert.Equal(40, info.Fuel);
@@ -125,15 +125,15 @@ public class ShipTests
 		Ship.AddResource(ResourceType.Carbon, 10, true);
 		Game.Click(Slot + "5/ResourceItem(Clone)");
 		Game.Click("Canvas/ContextuelResourceMenu/Split");
-		Game.Click(M + "PopupSplit/Add");
-		Game.Click(M + "PopupSplit/Ok");
+		Game.Click(Modal + "PopupSplit/Add");
+		Game.Click(Modal + "PopupSplit/Ok");
 		Assert.Equal(4, Item<ResourceItem>(Ship, 5).Tons);
 		Assert.Equal(6, Item<ResourceItem>(Ship, 6).Tons);
 
 		// Drop the 6.
 		Game.Click(Slot + "6/ResourceItem(Clone)");
 		Game.Click("Canvas/ContextuelResourceMenu/Drop");
-		Game.Click(M + "PopupDrop/Ok");
+		Game.Click(Modal + "PopupDrop/Ok");
 		Assert.Equal(4, Tons(Ship, ResourceType.Carbon));
 		Assert.Null(Item<ResourceItem>(Ship, 6));
 
@@ -146,7 +146,7 @@ public class ShipTests
 		Assert.True(Ship.HasWorkingTechnology(TechnologyType.Drill));
 		Assert.Equal(3, Tons(Ship, ResourceType.Iron));
 		Assert.False(Active("Canvas/MainView/WarningIcon"));
-		Game.Click(M + "Popup/Close");
+		Game.Click(Modal + "Popup/Close");
 
 		// Dismantle the telescope: its 5 silicon come to the cargo, its range goes.
 		Game.Click(Slot + "3/TechnologyItem(Clone)");
@@ -162,7 +162,7 @@ public class ShipTests
 		broken.SetParent(slot.transform);
 		broken.GetComponent<BrokenSlotItem>().Init(slot);
 		Game.Click(Slot + "9/BrokenSlotItem(Clone)");
-		Game.Click(M + "PopupRepairSlot/Ok");
+		Game.Click(Modal + "PopupRepairSlot/Ok");
 		Assert.Equal(0, slot.transform.childCount);
 		Assert.Empty(Host.Errors);
 	}
@@ -171,13 +171,13 @@ public class ShipTests
 	public void J22_BuildTechnologies()
 	{
 		OpenShip();
-		string probe = M + "PopupTechnology/Bars/TechnologyBar(Clone)#0/Build";
+		string probe = Modal + "PopupTechnology/Bars/TechnologyBar(Clone)#0/Build";
 		Game.Click("Canvas/SpaceShipView/Panel/Technology");
 		Assert.Equal(5, View.Instance.PopupTechnology.ui.TechnologyBar.Count);
 		// Without its 10 iron and 5 silicon, the hydrogen probe is not built.
 		Game.Click(probe);
 		Assert.Single(Ship.GetTechnologies(), t => t.Technology.Type == TechnologyType.HydrogenProbe);
-		Game.Click(M + "PopupTechnology/Close");
+		Game.Click(Modal + "PopupTechnology/Close");
 
 		Ship.AddResource(ResourceType.Iron, 15, true);
 		Ship.AddResource(ResourceType.Silicon, 5, true);

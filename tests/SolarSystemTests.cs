@@ -93,9 +93,9 @@ public class SolarSystemTests
 		return Mathf.CeilToInt(f);
 	}
 
-	static float Pw { get { return Ship.Power * Ship.BonusPower; } }
-	static float Eco { get { return Ship.Ecosystem * Ship.BonusEcosystem; } }
-	static float Res { get { return Ship.Resistance * Ship.BonusResistance; } }
+	static float Power { get { return Ship.Power * Ship.BonusPower; } }
+	static float Ecosystem { get { return Ship.Ecosystem * Ship.BonusEcosystem; } }
+	static float Resistance { get { return Ship.Resistance * Ship.BonusResistance; } }
 
 	[Fact]
 	public void J14_OrbitAGasPlanet()
@@ -103,9 +103,9 @@ public class SolarSystemTests
 		NewGame();
 		PlanetInfo gas = Goto<PlanetInfo>(SpatialObjectType.GasPlanet);
 		Orbit(gas);
-		Assert.Equal(100 - Cost(Pw * 5), P.Fuel);
-		Assert.Equal(100 - Cost(Eco), P.Oxygen);
-		Assert.InRange(100 - P.Hull, 1, Cost(100 / Res) - 1);
+		Assert.Equal(100 - Cost(Power * 5), P.Fuel);
+		Assert.Equal(100 - Cost(Ecosystem), P.Oxygen);
+		Assert.InRange(100 - P.Hull, 1, Cost(100 / Resistance) - 1);
 		Assert.Equal(gas.Index, P.IndexOrbitSpatialObject);
 		Assert.True(Shown(V.OrbitalGasView));
 		RenderingPlanet3D r = gas.MainResource.RenderingPlanet3D[gas.IndexRendering];
@@ -194,9 +194,9 @@ public class SolarSystemTests
 		Orbit(planet);
 		int fuel = P.Fuel, oxygen = P.Oxygen, unknown = P.ListUnknownArtifacts.Count;
 		Tap(Rocky + "Panel/Land");
-		Assert.Equal(Cost(Pw * 2).ToString(), Text(Modal + "PopupLanding/Fuel"));
+		Assert.Equal(Cost(Power * 2).ToString(), Text(Modal + "PopupLanding/Fuel"));
 		Tap(Modal + "PopupLanding/Ok");
-		Assert.Equal(fuel - Cost(Pw * 2), P.Fuel);
+		Assert.Equal(fuel - Cost(Power * 2), P.Fuel);
 		Assert.True(Shown(V.LandView));
 		Assert.Equal(unknown - 1, P.ListUnknownArtifacts.Count);
 		Assert.False(planet.HasArtifact);
@@ -207,8 +207,8 @@ public class SolarSystemTests
 
 		Tap("Canvas/LandView/PanelButtons/TakeOff");
 		Tap(Modal + "PopupTakeOff/Ok");
-		Assert.Equal(fuel - Cost(Pw * 2) * 2, P.Fuel);
-		Assert.Equal(oxygen - Cost(Eco), P.Oxygen);
+		Assert.Equal(fuel - Cost(Power * 2) * 2, P.Fuel);
+		Assert.Equal(oxygen - Cost(Ecosystem), P.Oxygen);
 		Assert.True(Shown(V.OrbitalRockyView));
 
 		// Landing again finds nothing.
@@ -229,7 +229,7 @@ public class SolarSystemTests
 		int hull = P.Hull;
 		Tap("Canvas/OrbitalView/Garden/Panel/Land");
 		Tap(Modal + "PopupLanding/Ok");
-		Assert.Equal(new[] { fuel - Cost(Pw * 2), hull - Cost(100 / (Res * 5)) }, new[] { P.Fuel, P.Hull });
+		Assert.Equal(new[] { fuel - Cost(Power * 2), hull - Cost(100 / (Resistance * 5)) }, new[] { P.Fuel, P.Hull });
 		Assert.True(Shown(V.GardenView));
 		P.Fuel = 1;
 		P.LastChance = 0;
@@ -271,7 +271,7 @@ public class SolarSystemTests
 		Give(TechnologyType.WormholeGenerator);
 		StarInfo blackHole = Goto<StarInfo>(SpatialObjectType.Star, null, SolarSystemType.BlackHole);
 		Orbit(blackHole);
-		Assert.Equal(100 - Cost(15 / Res), P.Hull);
+		Assert.Equal(100 - Cost(15 / Resistance), P.Hull);
 		Tap("Canvas/OrbitalBlackHoleView/Panel/Wormhole");
 		Assert.Equal(Desc("omegaNeeded"), V.Popup.Description.text);
 		Assert.False(Gm.IsInBlackHoleMode);

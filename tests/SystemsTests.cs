@@ -23,9 +23,9 @@ public class SystemsTests
 		Star cur = Gm.Player.CurrentStar;
 		List<Star> stars = GameObject.Find("CanvasStars/Galaxy/GalaxyStars").transform.Cast<Transform>()
 			.Where(t => t.name == "Star(Clone)" && t.gameObject.activeInHierarchy).Select(t => t.GetComponent<Star>()).ToList();
-		Func<Star, float> d = s => Vector3.Distance(s.RectTransform.anchoredPosition, cur.RectTransform.anchoredPosition);
-		List<Star> near = stars.Where(s => s != cur).OrderBy(d).ToList();
-		return Stars + stars.IndexOf(farthestInRange ? near.Last(s => d(s) <= range) : near[0]);
+		Func<Star, float> distance = s => Vector3.Distance(s.RectTransform.anchoredPosition, cur.RectTransform.anchoredPosition);
+		List<Star> near = stars.Where(s => s != cur).OrderBy(distance).ToList();
+		return Stars + stars.IndexOf(farthestInRange ? near.Last(s => distance(s) <= range) : near[0]);
 	}
 
 	// Travels to the nearest star and takes the adventure's first choice: its results are shown.
