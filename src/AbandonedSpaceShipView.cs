@@ -75,7 +75,7 @@ public class AbandonedSpaceShipView : MonoBehaviour {
 
 				if(resourceItem != null){
 					Transform resourceItemTemplate = RenderingReference.Instance.PrefabResourceItem;
-					Transform resourceItemTransform = Instantiate(resourceItemTemplate, slotSpaceShip.transform.position, Quaternion.identity) as Transform;
+					Transform resourceItemTransform = Instantiate(resourceItemTemplate, slotSpaceShip.transform.position, Quaternion.identity);
 					ResourceItem resource = resourceItemTransform.GetComponent<ResourceItem>();
 					resourceItemTransform.SetParent(slotSpaceShip.transform);
 					resource.Init(slotSpaceShip, resourceItem.Resource.Type, resourceItem.Tons);
@@ -83,7 +83,7 @@ public class AbandonedSpaceShipView : MonoBehaviour {
 				}
 				else if(technologyItem != null){
 					Transform technologyItemTemplate = RenderingReference.Instance.PrefabTechnologyItem;
-					Transform technologyItemTransform = Instantiate(technologyItemTemplate, slotSpaceShip.transform.position, Quaternion.identity) as Transform;
+					Transform technologyItemTransform = Instantiate(technologyItemTemplate, slotSpaceShip.transform.position, Quaternion.identity);
 					TechnologyItem technology = technologyItemTransform.GetComponent<TechnologyItem>();
 					technologyItemTransform.SetParent(slotSpaceShip.transform);
 					technology.Init(technologyItem.Technology, slotSpaceShip);
@@ -97,7 +97,7 @@ public class AbandonedSpaceShipView : MonoBehaviour {
 				}
 				else if(brokenSlotItem != null){
 					Transform brokenSlotItemTemplate = RenderingReference.Instance.PrefabBrokenSlotItem;
-					Transform brokenSlotItemTransform = Instantiate(brokenSlotItemTemplate, slotSpaceShip.transform.position, Quaternion.identity) as Transform;
+					Transform brokenSlotItemTransform = Instantiate(brokenSlotItemTemplate, slotSpaceShip.transform.position, Quaternion.identity);
 					BrokenSlotItem brokenSlot = brokenSlotItemTransform.GetComponent<BrokenSlotItem>();
 					brokenSlotItemTransform.SetParent(slotSpaceShip.transform);
 					brokenSlot.Init(slotSpaceShip);
@@ -240,7 +240,7 @@ public class AbandonedSpaceShipView : MonoBehaviour {
 	private void CopySpaceShip(){
 		var abandonnedSpaceShip = GameplayManager.Instance.Player.CurrentStar.GetSelectedInfo<AbandonnedSpaceShipInfo>();
 		_otherSpaceShipTemplate = Data.Instance.SpaceShips.Find(s => s.Type == abandonnedSpaceShip.SpaceShipType).PrefabSpaceShip.GetComponent<SpaceShip>();
-		Transform smallSpaceShipInstance = Instantiate(_otherSpaceShipTemplate.transform, ui.OtherSpaceShipPlaceHolder.position, Quaternion.identity) as Transform;
+		Transform smallSpaceShipInstance = Instantiate(_otherSpaceShipTemplate.transform, ui.OtherSpaceShipPlaceHolder.position, Quaternion.identity);
 		smallSpaceShipInstance.SetParent(ui.OtherSpaceShipPlaceHolder);
 		_otherSpaceShip = smallSpaceShipInstance.GetComponent<SpaceShip>();
 		_otherSpaceShip.Init(ui.SpecsOtherSpaceShip);
@@ -275,7 +275,7 @@ public class AbandonedSpaceShipView : MonoBehaviour {
 
 			if(slotItem is ResourceItem){
 				Transform resourceItemTemplate = RenderingReference.Instance.PrefabResourceItem;
-				Transform resourceItemTransform = Instantiate(resourceItemTemplate, emptySlot.transform.position, Quaternion.identity) as Transform;
+				Transform resourceItemTransform = Instantiate(resourceItemTemplate, emptySlot.transform.position, Quaternion.identity);
 				ResourceItem resource = resourceItemTransform.GetComponent<ResourceItem>();
 				resourceItemTransform.SetParent(emptySlot.transform);
 				resource.Init(emptySlot, resourceItem.Resource.Type, resourceItem.Tons);
@@ -283,7 +283,7 @@ public class AbandonedSpaceShipView : MonoBehaviour {
 			}
 			else if(slotItem is TechnologyItem){
 				Transform technologyItemTemplate = RenderingReference.Instance.PrefabTechnologyItem;
-				Transform technologyItemTransform = Instantiate(technologyItemTemplate, emptySlot.transform.position, Quaternion.identity) as Transform;
+				Transform technologyItemTransform = Instantiate(technologyItemTemplate, emptySlot.transform.position, Quaternion.identity);
 				TechnologyItem technology = technologyItemTransform.GetComponent<TechnologyItem>();
 				technologyItemTransform.SetParent(emptySlot.transform);
 				technology.Init(technologyItem.Technology, emptySlot);
@@ -297,7 +297,7 @@ public class AbandonedSpaceShipView : MonoBehaviour {
 			}
 			else if(slotItem is BrokenSlotItem){
 				Transform brokenSlotItemTemplate = RenderingReference.Instance.PrefabBrokenSlotItem;
-				Transform brokenSlotItemTransform = Instantiate(brokenSlotItemTemplate, emptySlot.transform.position, Quaternion.identity) as Transform;
+				Transform brokenSlotItemTransform = Instantiate(brokenSlotItemTemplate, emptySlot.transform.position, Quaternion.identity);
 				BrokenSlotItem brokenSlot = brokenSlotItemTransform.GetComponent<BrokenSlotItem>();
 				brokenSlot.Init(emptySlot);
 				brokenSlotItemTransform.SetParent(emptySlot.transform);

@@ -225,7 +225,7 @@ public class GameplayManager : MonoBehaviour
         for (int i = 0; i < count; i++)
         {
             // Pour chaque etat On charge un prefab de statut, on lui donne un nom, un parent, une position
-            Transform item = Instantiate(RenderingReference.Instance.PrefabTextValue, parent.position, Quaternion.identity) as Transform;
+            Transform item = Instantiate(RenderingReference.Instance.PrefabTextValue, parent.position, Quaternion.identity);
             item.SetParent(parent);
             TextValue tv = item.GetComponent<TextValue>();
             int sign = Math.Sign(totalValue);

@@ -247,7 +247,7 @@ public class SaveManager : MonoBehaviour
 	void LoadStar(StarSave save)
 	{
 		GalaxyView galaxyView = View.Instance.GalaxyView;
-		Transform starFacingCamera = Instantiate(RenderingReference.Instance.PrefabStar, new Vector3(save.Position[0], save.Position[1], save.Position[2]), Quaternion.identity) as Transform;
+		Transform starFacingCamera = Instantiate(RenderingReference.Instance.PrefabStar, new Vector3(save.Position[0], save.Position[1], save.Position[2]), Quaternion.identity);
 		Star star = starFacingCamera.GetComponent<Star>();
 		galaxyView.Stars.Add(star);
 		starFacingCamera.SetParent(View.Instance.GalaxyStars, false);
@@ -461,7 +461,7 @@ public class SaveManager : MonoBehaviour
 
 	Transform AddItem(Transform prefab, EmptySlot emptySlot)
 	{
-		Transform item = Instantiate(prefab, emptySlot.transform.position, Quaternion.identity) as Transform;
+		Transform item = Instantiate(prefab, emptySlot.transform.position, Quaternion.identity);
 		item.SetParent(emptySlot.transform);
 		item.localScale = Vector3.one;
 		return item;

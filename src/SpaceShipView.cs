@@ -237,7 +237,7 @@ public class SpaceShipView : MonoBehaviour
 
         if (emptySlot != null)
         {
-            Transform resourceItemTransform = Instantiate(RenderingReference.Instance.PrefabResourceItem, emptySlot.transform.position, Quaternion.identity) as Transform;
+            Transform resourceItemTransform = Instantiate(RenderingReference.Instance.PrefabResourceItem, emptySlot.transform.position, Quaternion.identity);
             ResourceItem resourceItem = resourceItemTransform.GetComponent<ResourceItem>(); 
             resourceItemTransform.SetParent(emptySlot.transform);
             resourceItemTransform.localScale = Vector3.one;
@@ -296,9 +296,9 @@ public class SpaceShipView : MonoBehaviour
         Transform prefabSpaceShip = Data.Instance.SpaceShips.Find(s => s.Type == spaceShipType).PrefabSpaceShip;
         Transform prefabMiniSpaceShip = Data.Instance.SpaceShips.Find(s => s.Type == spaceShipType).PrefabMiniSpaceShip;
 
-        Transform transformSpaceShip = Instantiate(prefabSpaceShip) as Transform;
+        Transform transformSpaceShip = Instantiate(prefabSpaceShip);
         transformSpaceShip.SetParent(ui.Models, false);
-        Transform transformMiniSpaceShip = Instantiate(prefabMiniSpaceShip) as Transform;
+        Transform transformMiniSpaceShip = Instantiate(prefabMiniSpaceShip);
         transformMiniSpaceShip.SetParent(View.Instance.MiniSpaceShipView, false);
         miniSpaceShip = transformMiniSpaceShip.GetComponent<SpaceShip>();
 

@@ -107,7 +107,7 @@ namespace AssemblyCSharp
 				foreach (SpaceShip.StartingItem startingItem in startingItems)
 				{
 					EmptySlot emptySlot = startingItem.Slot < 0 ? SpaceShip.GetEmptySlot() : SpaceShip.ui.ListEmptySlot[startingItem.Slot];
-					Transform itemTransform = Object.Instantiate(startingItem.Tons > 0 ? RenderingReference.Instance.PrefabResourceItem : RenderingReference.Instance.PrefabTechnologyItem, emptySlot.transform.position, Quaternion.identity) as Transform;
+					Transform itemTransform = Object.Instantiate(startingItem.Tons > 0 ? RenderingReference.Instance.PrefabResourceItem : RenderingReference.Instance.PrefabTechnologyItem, emptySlot.transform.position, Quaternion.identity);
 					itemTransform.SetParent(emptySlot.transform);
 					itemTransform.localScale = Vector3.one;
 					if (startingItem.Tons > 0)
