@@ -617,8 +617,7 @@ public class GalaxyView : MonoBehaviour
 
 				if (_isTravelling)
 				{
-					// The shown code only assigns _scrollingPositionStart here; its next use
-					// resets it.
+					// The next scroll sets _scrollingPositionStart again.
 					_scrollingPositionStart = GameplayManager.Instance.Player.CurrentStarPosition;
 					_isTravelling = false;
 
